@@ -8,17 +8,11 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Net;
 using System.Diagnostics;
-using Lormerio;
 using Lormerio.Common;
 using Lormerio.Platforms;
 using Lormerio.Platforms.Evolution.XPort;
-using Lormerio.Platforms.Insight;
 using Lormerio.Platforms.Firmware;
-using Lormerio.Platforms.Support;
-using Lormerio.Windows.Collections;
 using Lormerio.Windows.Forms;
-using Lormerio.Windows.Persistence;
-using Deployer;
 
 namespace DeviceInstaller
 {

@@ -16,7 +16,6 @@ namespace DeviceInstaller
     using Lormerio.Platforms;
     using Lormerio.Windows.Forms;
 
-    using Lormerio.Platforms.Gordian.XPort;
     using Lormerio.Platforms.CobOS.XPort;
     using Lormerio.Platforms.Evolution.XPort;
 
@@ -170,7 +169,7 @@ namespace DeviceInstaller
                         byte[] b = device.IPAddress.GetAddressBytes();
                         if (b[0] == 0)
                         {
-                            string subnet = device.Address;
+                            string subnet = device.Address.ToString();
                         }
                         else
                         {

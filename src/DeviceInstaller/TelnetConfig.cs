@@ -10,11 +10,10 @@ namespace DeviceInstaller
   using System.Data;
   using System.Text;
   using System.Runtime.InteropServices;
-  using Lormerio;
+  using Platforms = Lormerio.Platforms;
   using Lormerio.Common;
   using Lormerio.Platforms;
   using Dart.PowerTCP.Telnet;
-  using XPort;
 
   /// <summary>
   /// Telnet terminal for a device.

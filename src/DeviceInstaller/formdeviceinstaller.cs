@@ -8,16 +8,13 @@ using System.Security.Principal;
 using System.Windows.Forms;
 
 using Dart.PowerTCP.Telnet;
-using global::DeviceInstaller.Properties;
 using Lormerio.Common;
 using Lormerio.Net;
 using Lormerio.Platforms;
-using Lormerio.Tools;
 using Lormerio.Windows.Forms;
 
 using Microsoft.Win32;
 
-using XNetLib;
 using System.Text;
 using System.Net.NetworkInformation;
 

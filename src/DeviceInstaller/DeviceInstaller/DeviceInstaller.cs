@@ -17,11 +17,8 @@ using System.ServiceProcess;
 
 using Lormerio.Platforms;
 using Lormerio.Windows.Forms;
-using Lormerio.XPrint;
-using Lormerio.Services;
 using Lormerio.Net;
 using Lormerio.Common;
-using Products.Devices;
 
 namespace DeviceInstaller
 {

@@ -11,6 +11,8 @@ using Lormerio.Common;
 using Lormerio.Platforms;
 using Lormerio.Windows.Forms;
 using Microsoft.Win32;
+using DeviceListView = DeviceInstaller.DiListView;
+using DeviceTreeView = Lormerio.Windows.Forms.DeviceExplorer;
 namespace DeviceInstaller
 {
 	public partial class Form1 : Form
@@ -306,7 +308,7 @@ namespace DeviceInstaller
 
 				#region initialize Images array
 				{
-					string appPath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + @"Graphics\";
+					string appPath = System.IO.Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, "Graphics") + System.IO.Path.DirectorySeparatorChar;
 					try{Icon = new Icon(appPath + @"mainicon.ico");}catch{}
 					try
 					{
@@ -519,7 +521,7 @@ namespace DeviceInstaller
 		{
 			this.Search(sender, e, overrideBusy);
 		}
-		void deviceTreeView_DeviceExplorerFindComplete(Lormerio.Platforms.DeviceFinder devFinder, Lormerio.Windows.Forms.DeviceFinder expFinder)
+		void deviceTreeView_DeviceExplorerFindComplete(Lormerio.Platforms.DeviceFinder devFinder, Lormerio.Platforms.DeviceFinder expFinder)
 		{
 			StopProgressMarquee();
 			m_forceBusy = false;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Net;
 using Lormerio.Platforms;
-using Lormerio.Platforms.Evolution;
 using Lormerio.Platforms.Evolution.XPort;
 using Lormerio.Net;
 using Lormerio.Windows.Forms;
