@@ -44,7 +44,7 @@ namespace Lormerio.Common
 				Load(path);
 		}
 
-		private string PibxPath
+		public string PibxPath
 		{
 			get { return m_directory + m_filename; }
 		}

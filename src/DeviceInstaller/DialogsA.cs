@@ -13,16 +13,6 @@ namespace DeviceInstaller
 	public class FormAbout : Form { public FormAbout(string id, bool activated) { } }
 	public class FormTextEntry : Form { public TextBox txtEnteredText = new TextBox(); public FormTextEntry(string text, string prompt, int top, int left) { } }
 	public class FormNames : Form { public string DeviceName = "", Port1Name = "", Port2Name = ""; }
-	public class FormSaveRec : Form { public FormSaveRec(string dir) { } public bool SaveRecords(Device d) { return false; } }
-	public class FormResetByType : Form { public FormResetByType(string adapter) { } }
 	public class FormSupported : Form { }
-	public class FormCfgBrowse : Form { public bool FirmwareTypeChanged; public FormCfgBrowse(Products p, string f, EvletixApplication a, bool g, bool acs) { } }
 	public class FormExcludeDevices : Form { public string ExcludedIds; public FormExcludeDevices(string ids) { ExcludedIds = ids; } }
-	public class FormRecover : Form
-	{
-		public bool Persist; public List<FirmwareType> FirmwareTypes; public ComboBox comboBoxPort = new ComboBox(), comboBoxModel = new ComboBox();
-		public TextBox textBoxFile = new TextBox(); public CheckBox chkEraseAll = new CheckBox();
-		public FirmwareType GetFirmwareType { get { return null; } } public string DevicePort { get { return ""; } }
-		public FormRecover(List<FirmwareType> types, bool persist) { }
-	}
 }
