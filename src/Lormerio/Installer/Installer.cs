@@ -28,24 +28,4 @@ namespace Lormerio.Installer
 	{
 		public TaskSetWaitForNewBoot(Device device, TaskManager taskmgr) : base(device, taskmgr) { }
 	}
-
-	/// <summary>Upgrades the firmware of one device, or of several of one type.</summary>
-	public class FormInstallWizard : Form
-	{
-		private bool m_userCancelled;
-
-		public FormInstallWizard(DeviceFinder finder, TaskManager taskmgr, Device[] devices)
-		{
-		}
-
-		public FormInstallWizard(DeviceFinder finder, TaskManager taskmgr, Device device, Installation installation)
-			: this(finder, taskmgr, new Device[] { device })
-		{
-		}
-
-		public bool UserCancelled
-		{
-			get { return m_userCancelled; }
-		}
-	}
 }

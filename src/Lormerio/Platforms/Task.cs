@@ -60,11 +60,17 @@ namespace Lormerio.Platforms
 			m_cancelled = true;
 		}
 
+		/// <summary>What the Cancel event says when the task has been cancelled.</summary>
+		public virtual string CancelText
+		{
+			get { return ToString() + ": " + EvletixResource.GetString("Task", "Cancelled"); }
+		}
+
 		/// <summary>Throws when the task has been cancelled.</summary>
 		protected void CheckCancel()
 		{
 			if (m_cancelled)
-				throw new OperationCanceledException(EvletixResource.GetString("Task", "Cancelled"));
+				throw new OperationCanceledException(CancelText);
 		}
 
 		/// <summary>Runs the task and raises its own events; returns false when it was cancelled.</summary>
@@ -80,7 +86,7 @@ namespace Lormerio.Platforms
 				if (m_cancelled)
 				{
 					if (OnCancel != null)
-						OnCancel(this, new CancelEventArgs(e.Message));
+						OnCancel(this, new CancelEventArgs(CancelText));
 					return false;
 				}
 				m_exception = e;

@@ -132,7 +132,7 @@ namespace Lormerio.Platforms
 				if (completed)
 					Raise(delegate { if (Complete != null) Complete(this, new TaskEventArgs(task)); });
 				else
-					Raise(delegate { if (Cancel != null) Cancel(this, new CancelEventArgs(task.ToString() + ": " + Lormerio.Common.EvletixResource.GetString("Task", "Cancelled"))); });
+					Raise(delegate { if (Cancel != null) Cancel(this, new CancelEventArgs(task.CancelText)); });
 			}
 		}
 
@@ -146,7 +146,8 @@ namespace Lormerio.Platforms
 			Raise(delegate { if (Progress != null) Progress(sender, e); });
 		}
 
-		private void Raise(ThreadStart raise)
+		/// <summary>Runs the delegate on the thread that created the manager.</summary>
+		internal void Raise(ThreadStart raise)
 		{
 			if (m_context != null)
 				m_context.Post(delegate { raise(); }, null);

@@ -1,5 +1,13 @@
 using System;
+using System.IO;
+using System.IO.Ports;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
 using Lormerio.Common;
+using Lormerio.Windows.Forms;
 
 namespace Lormerio.Platforms.Firmware
 {
@@ -36,6 +44,7 @@ namespace Lormerio.Platforms.Firmware
 	/// <summary>Writes a firmware image to a device by TFTP and waits for it to come back.</summary>
 	public class TaskSetPartition : Task
 	{
+		private const int Opcode = 2, Data = 3, Ack = 4, Error = 5, BlockSize = 512;
 		private string m_file;
 		private bool m_allowPingThread;
 
@@ -54,7 +63,53 @@ namespace Lormerio.Platforms.Firmware
 
 		protected override void Run()
 		{
-			throw new NotImplementedException();
+			byte[] image = File.ReadAllBytes(m_file);
+			Status(string.Format(EvletixResource.GetString("Text", "UpdateFirmware"), Device.Address), 6);
+			IPAddress local = Device.Finder != null && Device.Finder.NetworkInterface != null ? Device.Finder.NetworkInterface.Address : IPAddress.Any;
+			using (UdpClient client = new UdpClient(new IPEndPoint(local, 0)))
+			{
+				client.Client.ReceiveTimeout = 2000;
+				IPEndPoint server = new IPEndPoint(Device.Address, 69);
+				byte[] packet = Device.Concat(new byte[] { 0, Opcode }, Encoding.ASCII.GetBytes(Path.GetFileName(m_file) + "\0octet\0"));
+				int blocks = image.Length / BlockSize + 1;
+				for (int block = 0; block <= blocks; )
+				{
+					CheckCancel();
+					IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+					byte[] reply = null;
+					for (int tries = 0; reply == null; tries++)
+					{
+						client.Send(packet, packet.Length, server);
+						try
+						{
+							reply = client.Receive(ref from);
+						}
+						catch (SocketException)
+						{
+							if (tries == 4)
+								throw new IOException(EvletixResource.GetString("Exception", "CommError"));
+						}
+					}
+					if (reply[1] == Error)
+						throw new IOException(Encoding.ASCII.GetString(reply, 4, reply.Length - 5));
+					if (reply[1] != Ack || ((reply[2] << 8) | reply[3]) != block)
+						continue;
+					server = from;
+					Progress(block, blocks);
+					if (++block > blocks)
+						break;
+					int offset = (block - 1) * BlockSize;
+					packet = Device.Concat(new byte[] { 0, Data, (byte)(block >> 8), (byte)block }, Device.Slice(image, offset, Math.Min(BlockSize, image.Length - offset)));
+				}
+			}
+			Status(EvletixResource.GetString("Text", "WaitForNewBoot"), 9);
+			if (!Device.WaitForDevice(60))
+				throw new IOException(string.Format(EvletixResource.GetString("Text", "DeviceNotFound"), Device.Address));
+		}
+
+		public override string ToString()
+		{
+			return EvletixResource.GetString("Text", "UpgradeFirmware");
 		}
 	}
 
@@ -67,26 +122,136 @@ namespace Lormerio.Platforms.Firmware
 		{
 			Device = device;
 			m_file = file;
+			LogErrors = true;
 		}
 
 		protected override void Run()
 		{
-			throw new NotImplementedException();
+			Status(string.Format(EvletixResource.GetString("Text", "UpdateFirmware"), Device.Address), 6);
+			FtpWebRequest request = (FtpWebRequest)WebRequest.Create("ftp://" + Device.Address + "/" + Path.GetFileName(m_file));
+			request.Method = WebRequestMethods.Ftp.UploadFile;
+			request.Credentials = new NetworkCredential("anonymous", "");
+			request.UseBinary = true;
+			request.UsePassive = true;
+			request.Timeout = XToolResource.FptWriteTimeout;
+			request.ReadWriteTimeout = XToolResource.FtpReadTimeout;
+			byte[] image = File.ReadAllBytes(m_file);
+			using (Stream stream = request.GetRequestStream())
+				stream.Write(image, 0, image.Length);
+			request.GetResponse().Close();
+			Progress(1, 1);
+			Status(EvletixResource.GetString("Text", "WaitForNewBoot"), 9);
+			if (!Device.WaitForDevice(60))
+				throw new IOException(string.Format(EvletixResource.GetString("Text", "DeviceNotFound"), Device.Address));
+		}
+
+		public override string ToString()
+		{
+			return EvletixResource.GetString("Text", "UpgradeFirmware");
 		}
 	}
 
-	/// <summary>Writes a firmware image to a device through its serial port.</summary>
+	/// <summary>
+	/// Writes a firmware image through a device's serial port with its boot monitor: ESC until it prompts '>',
+	/// "EA" or "EF" to erase all or the firmware, "L" and the size, the image, then "G" to boot it.
+	/// </summary>
 	public class TaskRecover : Task
 	{
 		public event RecoveryCancelEventHandler RecoveryCancel;
 
+		private int m_comPort;
+		private string m_file;
+		private EraseType m_erase;
+		private bool m_persist;
+		private FirmwareType m_type;
+		private string m_version;
+		private SerialPort m_port;
+
+		/// <param name="persist">Keep waiting for the boot monitor until it answers or the user cancels.</param>
 		public TaskRecover(int comPort, string file, EraseType erase, bool persist, FirmwareType type, string version)
 		{
+			m_comPort = comPort;
+			m_file = file;
+			m_erase = erase;
+			m_persist = persist;
+			m_type = type;
+			m_version = version;
+		}
+
+		public override string CancelText
+		{
+			get { return EvletixResource.GetString("Message", "RecoveryCancelled"); }
 		}
 
 		protected override void Run()
 		{
-			throw new NotImplementedException();
+			XToolResource.WriteToLogFile(string.Format("Recover: {0} through COM{1}, device port {2}, DeviceInstaller {3}", m_type.Name, m_comPort, m_type.DevicePort, m_version), true);
+			byte[] image = File.ReadAllBytes(m_file);
+			Status(EvletixResource.GetString("Task", "Recover"), 6);
+			using (m_port = new SerialPort("COM" + m_comPort, 9600, Parity.None, 8, StopBits.One))
+			{
+				m_port.ReadTimeout = 200;
+				m_port.Open();
+				if (MessageBox.Show(EvletixResource.GetString("Message", "EvolutionSerialRecovery"), EvletixResource.GetString("Caption", "EvolutionSerialRecovery"), MessageBoxButtons.OKCancel) != DialogResult.OK)
+				{
+					if (RecoveryCancel != null)
+						Manager.Raise(delegate { RecoveryCancel(); });
+					Wait(int.MaxValue);
+				}
+				DateTime end = DateTime.Now.AddSeconds(30);
+				string reply = "";
+				while (!reply.EndsWith(">"))
+				{
+					CheckCancel();
+					if (!m_persist && DateTime.Now > end)
+						throw new IOException(EvletixResource.GetString("Exception", "CommError"));
+					m_port.Write("\x1b");
+					reply = Read(">", 200);
+				}
+				Command(m_erase == EraseType.EraseAll ? "EA\r" : "EF\r", ">");
+				Command("L" + image.Length + "\r", "READY\r\n");
+				for (int offset = 0; offset < image.Length; offset += 1024)
+				{
+					CheckCancel();
+					m_port.Write(image, offset, Math.Min(1024, image.Length - offset));
+					Progress(offset, image.Length);
+				}
+				reply = Read(">", 30000);
+				if (!reply.StartsWith("OK"))
+					throw new IOException(reply.TrimEnd('>', '\r', '\n'));
+				Command("G\r", "BOOT\r\n");
+			}
+		}
+
+		private void Command(string command, string expected)
+		{
+			m_port.Write(command);
+			string reply = Read(expected, 5000);
+			if (!reply.EndsWith(expected))
+				throw new IOException(EvletixResource.GetString("Exception", "CommError"));
+		}
+
+		/// <summary>Reads until the text ends with the expected ending or the time is up.</summary>
+		private string Read(string ending, int milliseconds)
+		{
+			StringBuilder text = new StringBuilder();
+			DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+			while (!text.ToString().EndsWith(ending) && DateTime.Now < end)
+			{
+				try
+				{
+					text.Append((char)m_port.ReadByte());
+				}
+				catch (TimeoutException)
+				{
+				}
+			}
+			return text.ToString().TrimStart('\r', '\n');
+		}
+
+		public override string ToString()
+		{
+			return EvletixResource.GetString("Task", "Recover");
 		}
 	}
 }
