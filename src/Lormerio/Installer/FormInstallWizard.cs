@@ -86,7 +86,7 @@ namespace Lormerio.Installer
 			this.buttonNext.Click += new EventHandler(this.buttonNext_Click);
 			this.buttonCancel.Location = new Point(372, 236);
 			this.buttonCancel.Size = new Size(80, 23);
-			this.buttonCancel.Text = "Cancel";
+			this.buttonCancel.Text = EvletixResource.GetString("Button", "Cancel");
 			this.buttonCancel.Click += new EventHandler(this.buttonCancel_Click);
 			this.openFileDialog1.Filter = EvletixResource.GetString("Filter", "SyvevelFirmware");
 			this.openFileDialog1.Title = EvletixResource.GetString("Label", "SyvevelFirmware");
