@@ -165,7 +165,8 @@ namespace Lormerio.Platforms.Firmware
 		private bool m_persist;
 		private FirmwareType m_type;
 		private string m_version;
-		private SerialPort m_port;
+		private Stream m_port;
+		private StringBuilder m_input = new StringBuilder();
 
 		/// <param name="persist">Keep waiting for the boot monitor until it answers or the user cancels.</param>
 		public TaskRecover(int comPort, string file, EraseType erase, bool persist, FirmwareType type, string version)
@@ -188,10 +189,12 @@ namespace Lormerio.Platforms.Firmware
 			XToolResource.WriteToLogFile(string.Format("Recover: {0} through COM{1}, device port {2}, DeviceInstaller {3}", m_type.Name, m_comPort, m_type.DevicePort, m_version), true);
 			byte[] image = File.ReadAllBytes(m_file);
 			Status(EvletixResource.GetString("Task", "Recover"), 6);
-			using (m_port = new SerialPort("COM" + m_comPort, 9600, Parity.None, 8, StopBits.One))
+			m_port = OpenPort("COM" + m_comPort);
+			try
 			{
-				m_port.ReadTimeout = 200;
-				m_port.Open();
+				Thread reader = new Thread(ReadPort);
+				reader.IsBackground = true;
+				reader.Start();
 				if (MessageBox.Show(EvletixResource.GetString("Message", "EvolutionSerialRecovery"), EvletixResource.GetString("Caption", "EvolutionSerialRecovery"), MessageBoxButtons.OKCancel) != DialogResult.OK)
 				{
 					if (RecoveryCancel != null)
@@ -199,54 +202,94 @@ namespace Lormerio.Platforms.Firmware
 					Wait(int.MaxValue);
 				}
 				DateTime end = DateTime.Now.AddSeconds(30);
-				string reply = "";
-				while (!reply.EndsWith(">"))
+				while (!Read(">", 200).EndsWith(">"))
 				{
 					CheckCancel();
 					if (!m_persist && DateTime.Now > end)
 						throw new IOException(EvletixResource.GetString("Exception", "CommError"));
-					m_port.Write("\x1b");
-					reply = Read(">", 200);
+					Write(new byte[] { 0x1B }, 0, 1);
 				}
 				Command(m_erase == EraseType.EraseAll ? "EA\r" : "EF\r", ">");
 				Command("L" + image.Length + "\r", "READY\r\n");
 				for (int offset = 0; offset < image.Length; offset += 1024)
 				{
 					CheckCancel();
-					m_port.Write(image, offset, Math.Min(1024, image.Length - offset));
+					Write(image, offset, Math.Min(1024, image.Length - offset));
 					Progress(offset, image.Length);
 				}
-				reply = Read(">", 30000);
+				string reply = Read(">", 30000);
 				if (!reply.StartsWith("OK"))
 					throw new IOException(reply.TrimEnd('>', '\r', '\n'));
 				Command("G\r", "BOOT\r\n");
 			}
+			finally
+			{
+				m_port.Close();
+			}
+		}
+
+		/// <summary>
+		/// The serial port at 9600 8N1. Under Mono it is the device file the name links to: Mono's SerialPort
+		/// cannot open a pseudo-terminal, whose modem lines cannot be set.
+		/// </summary>
+		private static Stream OpenPort(string name)
+		{
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+				return new FileStream(name, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+			SerialPort port = new SerialPort(name, 9600, Parity.None, 8, StopBits.One);
+			port.Open();
+			return port.BaseStream;
+		}
+
+		private void ReadPort()
+		{
+			try
+			{
+				int b;
+				while ((b = m_port.ReadByte()) >= 0)
+				{
+					lock (m_input)
+						m_input.Append((char)b);
+				}
+			}
+			catch (Exception)
+			{
+			}
+		}
+
+		private void Write(byte[] data, int offset, int count)
+		{
+			m_port.Write(data, offset, count);
+			m_port.Flush();
 		}
 
 		private void Command(string command, string expected)
 		{
-			m_port.Write(command);
-			string reply = Read(expected, 5000);
-			if (!reply.EndsWith(expected))
+			byte[] data = Encoding.ASCII.GetBytes(command);
+			Write(data, 0, data.Length);
+			if (!Read(expected, 5000).EndsWith(expected))
 				throw new IOException(EvletixResource.GetString("Exception", "CommError"));
 		}
 
-		/// <summary>Reads until the text ends with the expected ending or the time is up.</summary>
+		/// <summary>Takes what the port sent up to the expected ending, or all of it when the time is up.</summary>
 		private string Read(string ending, int milliseconds)
 		{
-			StringBuilder text = new StringBuilder();
 			DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
-			while (!text.ToString().EndsWith(ending) && DateTime.Now < end)
+			while (true)
 			{
-				try
+				lock (m_input)
 				{
-					text.Append((char)m_port.ReadByte());
+					string text = m_input.ToString();
+					int found = text.IndexOf(ending);
+					if (found >= 0 || DateTime.Now >= end)
+					{
+						int length = found >= 0 ? found + ending.Length : text.Length;
+						m_input.Remove(0, length);
+						return text.Substring(0, length).TrimStart('\r', '\n');
+					}
 				}
-				catch (TimeoutException)
-				{
-				}
+				Thread.Sleep(20);
 			}
-			return text.ToString().TrimStart('\r', '\n');
 		}
 
 		public override string ToString()
