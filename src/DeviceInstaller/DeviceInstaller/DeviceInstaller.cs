@@ -29,7 +29,7 @@ namespace DeviceInstaller
 		{
 			get
 			{
-				return Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\GenData\\DeviceInstaller4.2\\";
+				return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "GenData", "DeviceInstaller4.2") + System.IO.Path.DirectorySeparatorChar;
 			}
 		}
 
@@ -37,7 +37,7 @@ namespace DeviceInstaller
 		{
 			get
 			{
-				return Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\GenData\\PIBX\\";
+				return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "GenData", "PIBX") + System.IO.Path.DirectorySeparatorChar;
 			}
 		}
 

@@ -330,27 +330,35 @@ namespace Lormerio.Platforms
 			IPAddress local = (m_finder != null && m_finder.NetworkInterface != null) ? m_finder.NetworkInterface.Address : IPAddress.Any;
 			using (UdpClient client = new UdpClient(new IPEndPoint(local, 0)))
 			{
-				client.Client.ReceiveTimeout = Math.Max(timeout, 100);
 				byte[] packet = Packet(command, data);
 				for (int i = 0; i < tries; i++)
 				{
 					client.Send(packet, packet.Length, new IPEndPoint(m_address, Port));
-					try
+					DateTime end = DateTime.Now.AddMilliseconds(timeout);
+					IPEndPoint from;
+					byte[] reply;
+					while ((reply = Receive(client, out from, end)) != null)
 					{
-						while (true)
-						{
-							IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
-							byte[] reply = client.Receive(ref from);
-							if (reply.Length >= 4 && reply[3] == (byte)(command + 1) && from.Address.Equals(m_address))
-								return Slice(reply, 4, reply.Length - 4);
-						}
-					}
-					catch (SocketException)
-					{
+						if (reply.Length >= 4 && reply[3] == (byte)(command + 1) && from.Address.Equals(m_address))
+							return Slice(reply, 4, reply.Length - 4);
 					}
 				}
 			}
 			throw new IOException(string.Format(EvletixResource.GetString("Exception", "ConfigNotReceived"), m_address));
+		}
+
+		/// <summary>The next datagram, or null when none comes before the end. It polls, as a blocking
+		/// receive's timeout can be restarted again and again under Mono.</summary>
+		internal static byte[] Receive(UdpClient client, out IPEndPoint from, DateTime end)
+		{
+			from = new IPEndPoint(IPAddress.Any, 0);
+			while (client.Available == 0)
+			{
+				if (DateTime.Now >= end)
+					return null;
+				Thread.Sleep(10);
+			}
+			return client.Receive(ref from);
 		}
 
 		internal static byte[] Packet(byte command, byte[] data)

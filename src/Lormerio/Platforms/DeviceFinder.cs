@@ -128,19 +128,10 @@ namespace Lormerio.Platforms
 			m_socket.Send(packet, packet.Length, to);
 			DateTime end = DateTime.Now.AddMilliseconds(wait);
 			Hashtable seen = new Hashtable();
-			while (DateTime.Now < end && !(first && found.Count > 0))
+			IPEndPoint from;
+			byte[] reply;
+			while (!(first && found.Count > 0) && (reply = Device.Receive(m_socket, out from, end)) != null)
 			{
-				m_socket.Client.ReceiveTimeout = Math.Max(1, (int)(end - DateTime.Now).TotalMilliseconds);
-				IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
-				byte[] reply;
-				try
-				{
-					reply = m_socket.Receive(ref from);
-				}
-				catch (SocketException)
-				{
-					break;
-				}
 				if (reply.Length < 14 + Device.RecordLength || reply[3] != Device.CmdQuery + 1 || (target != null && !from.Address.Equals(target)))
 					continue;
 				Device device = CreateDevice(Device.Slice(reply, 4, reply.Length - 4), from.Address);
@@ -161,23 +152,17 @@ namespace Lormerio.Platforms
 			using (UdpClient client = new UdpClient(new IPEndPoint(m_networkInterface.Address, 0)))
 			{
 				client.EnableBroadcast = true;
-				client.Client.ReceiveTimeout = Math.Max(wait, 100);
 				byte[] packet = Device.Packet(command, data);
 				client.Send(packet, packet.Length, new IPEndPoint(m_networkInterface.Broadcast, Device.Port));
-				try
+				DateTime end = DateTime.Now.AddMilliseconds(wait);
+				IPEndPoint from;
+				byte[] reply;
+				while ((reply = Device.Receive(client, out from, end)) != null)
 				{
-					while (true)
-					{
-						IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
-						byte[] reply = client.Receive(ref from);
-						if (reply.Length >= 4 && reply[3] == (byte)(command + 1))
-							return Device.Slice(reply, 4, reply.Length - 4);
-					}
+					if (reply.Length >= 4 && reply[3] == (byte)(command + 1))
+						return Device.Slice(reply, 4, reply.Length - 4);
 				}
-				catch (SocketException)
-				{
-					return null;
-				}
+				return null;
 			}
 		}
 

@@ -313,11 +313,14 @@ namespace DeviceInstaller
 
     public class DiListView : ListView
     {
+        private int m_filledWidth;
         protected override void WndProc(ref Message message)
         {
             const int WM_PAINT = 0xf;
-            if ((message.Msg == WM_PAINT) && (View == View.Details) && (Columns.Count > 0))
+            // Mono repaints whenever a width is set: fill the width only when it changed, or it never stops painting
+            if ((message.Msg == WM_PAINT) && (View == View.Details) && (Columns.Count > 0) && (ClientSize.Width != m_filledWidth))
             {
+                m_filledWidth = ClientSize.Width;
                 Columns[this.Columns.Count - 1].Width = -2;
             }
             base.WndProc(ref message);

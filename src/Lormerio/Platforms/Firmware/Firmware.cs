@@ -68,27 +68,20 @@ namespace Lormerio.Platforms.Firmware
 			IPAddress local = Device.Finder != null && Device.Finder.NetworkInterface != null ? Device.Finder.NetworkInterface.Address : IPAddress.Any;
 			using (UdpClient client = new UdpClient(new IPEndPoint(local, 0)))
 			{
-				client.Client.ReceiveTimeout = 2000;
 				IPEndPoint server = new IPEndPoint(Device.Address, 69);
 				byte[] packet = Device.Concat(new byte[] { 0, Opcode }, Encoding.ASCII.GetBytes(Path.GetFileName(m_file) + "\0octet\0"));
 				int blocks = image.Length / BlockSize + 1;
 				for (int block = 0; block <= blocks; )
 				{
 					CheckCancel();
-					IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+					IPEndPoint from = null;
 					byte[] reply = null;
 					for (int tries = 0; reply == null; tries++)
 					{
+						if (tries == 5)
+							throw new IOException(EvletixResource.GetString("Exception", "CommError"));
 						client.Send(packet, packet.Length, server);
-						try
-						{
-							reply = client.Receive(ref from);
-						}
-						catch (SocketException)
-						{
-							if (tries == 4)
-								throw new IOException(EvletixResource.GetString("Exception", "CommError"));
-						}
+						reply = Device.Receive(client, out from, DateTime.Now.AddSeconds(2));
 					}
 					if (reply[1] == Error)
 						throw new IOException(Encoding.ASCII.GetString(reply, 4, reply.Length - 5));

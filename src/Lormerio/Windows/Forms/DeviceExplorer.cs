@@ -100,7 +100,7 @@ namespace Lormerio.Windows.Forms
 
 		#region Search
 		/// <summary>Searches each adapter of NetworkIfaceList and shows what it finds.</summary>
-		public override void Refresh()
+		public new void Refresh()
 		{
 			FilteredRefresh(null);
 		}
@@ -118,7 +118,7 @@ namespace Lormerio.Windows.Forms
 				foreach (string adapter in adapters)
 				{
 					DeviceFinder finder = CreateFinder(adapter);
-					if (finder == null || finders.Exists(delegate(DeviceFinder f) { return f.NetworkInterface == finder.NetworkInterface; }))
+					if (finder == null || finders.Exists(delegate(DeviceFinder f) { return f.NetworkInterface.ToString() == finder.NetworkInterface.ToString(); }))
 						continue;
 					Device[] devices;
 					try

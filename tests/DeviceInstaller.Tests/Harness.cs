@@ -1,0 +1,180 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DeviceInstaller.Tests
+{
+	/// <summary>The device stand-in (stubs/devicesim), started fresh for each test class that asks for it.</summary>
+	public static class Sim
+	{
+		public static string Root
+		{
+			get
+			{
+				string dir = AppDomain.CurrentDomain.BaseDirectory;
+				while (!File.Exists(Path.Combine(dir, "DeviceInstaller.sln")))
+					dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+				return dir;
+			}
+		}
+
+		public static void Start()
+		{
+			Run("start.sh");
+		}
+
+		public static void Stop()
+		{
+			Run("stop.sh");
+		}
+
+		private static void Run(string script)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("sh", Path.Combine(Root, "stubs/devicesim/" + script));
+			info.UseShellExecute = false;
+			info.EnvironmentVariables["DI_WORKDIR"] = AppDomain.CurrentDomain.BaseDirectory;
+			using (Process p = Process.Start(info))
+			{
+				p.WaitForExit();
+				Assert.Equal(0, p.ExitCode);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The program as Main starts it: Form1 run by Application.Run on a UI thread of its own.
+	/// Tests click its menu items and answer its dialogs through this.
+	/// </summary>
+	public class App : IDisposable
+	{
+		public Form1 Form;
+		private Thread m_ui;
+
+		public App()
+		{
+			ManualResetEvent ready = new ManualResetEvent(false);
+			m_ui = new Thread(delegate()
+			{
+				Application.EnableVisualStyles();
+				Form = new Form1();
+				Form.Shown += delegate { ready.Set(); };
+				Application.Run(Form);
+			});
+			m_ui.SetApartmentState(ApartmentState.STA);
+			m_ui.IsBackground = true;
+			m_ui.Start();
+			Assert.True(ready.WaitOne(60000), "main window did not show");
+		}
+
+		public T Get<T>(string field)
+		{
+			return (T)typeof(Form1).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(Form);
+		}
+
+		public object Call(string method, params object[] args)
+		{
+			return UI(delegate { return typeof(Form1).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).Invoke(Form, args); });
+		}
+
+		public T UI<T>(Func<T> f)
+		{
+			return (T)Form.Invoke(f);
+		}
+
+		public void UI(Action a)
+		{
+			Form.Invoke(a);
+		}
+
+		/// <summary>Clicks a menu item or toolbar button without waiting, so that a dialog it opens can be answered.</summary>
+		public void Click(string item)
+		{
+			ToolStripItem control = Get<ToolStripItem>(item);
+			Form.BeginInvoke(new Action(control.PerformClick));
+		}
+
+		public void Key(Keys key)
+		{
+			Form.BeginInvoke(new Action(delegate { typeof(Form1).GetMethod("Form1_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, new object[] { Form, new KeyEventArgs(key) }); }));
+		}
+
+		public static void WaitFor(Func<bool> condition, int seconds, string what)
+		{
+			DateTime end = DateTime.Now.AddSeconds(seconds);
+			while (!condition())
+			{
+				Assert.True(DateTime.Now < end, "timed out waiting for " + what);
+				Thread.Sleep(100);
+			}
+		}
+
+		public bool UIWait(Func<bool> condition, int seconds, string what)
+		{
+			WaitFor(delegate { return UI(condition); }, seconds, what);
+			return true;
+		}
+
+		/// <summary>Waits for a window of the type to open and returns it.</summary>
+		public T Dialog<T>(int seconds = 30) where T : Form
+		{
+			T found = null;
+			WaitFor(delegate
+			{
+				found = UI(delegate
+				{
+					foreach (Form f in Application.OpenForms)
+					{
+						if (f is T && f.Visible)
+							return (T)f;
+					}
+					return null;
+				});
+				return found != null;
+			}, seconds, typeof(T).Name);
+			return found;
+		}
+
+		/// <summary>Waits for a message box, answers it and returns its text.</summary>
+		public string MessageBox(DialogResult answer = DialogResult.OK, int seconds = 30)
+		{
+			Form box = null;
+			WaitFor(delegate
+			{
+				box = UI(delegate
+				{
+					foreach (Form f in Application.OpenForms)
+					{
+						if (f.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm")
+							return f;
+					}
+					return null;
+				});
+				return box != null;
+			}, seconds, "a message box");
+			string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+			UI(delegate { box.DialogResult = answer; });
+			App.WaitFor(delegate { return !UI(delegate { return box.Visible; }); }, 10, "the message box to close");
+			return text;
+		}
+
+		public static string Lang(string category, string name)
+		{
+			return Lormerio.Common.EvletixResource.GetString(category, name);
+		}
+
+		public void Dispose()
+		{
+			if (m_ui.IsAlive)
+			{
+				Form.BeginInvoke(new Action(Form.Close));
+				m_ui.Join(30000);
+			}
+		}
+	}
+}
