@@ -47,6 +47,20 @@ namespace DeviceInstaller.Tests
 		}
 	}
 
+	/// <summary>Starts the stand-in for a test class and stops it afterwards.</summary>
+	public class SimFixture : IDisposable
+	{
+		public SimFixture()
+		{
+			Sim.Start();
+		}
+
+		public void Dispose()
+		{
+			Sim.Stop();
+		}
+	}
+
 	/// <summary>
 	/// The program as Main starts it: Form1 run by Application.Run on a UI thread of its own.
 	/// Tests click its menu items and answer its dialogs through this.
