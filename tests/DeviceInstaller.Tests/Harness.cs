@@ -34,6 +34,17 @@ namespace DeviceInstaller.Tests
 			Run("stop.sh");
 		}
 
+		/// <summary>Stops the simulated devices from answering, until Resume.</summary>
+		public static void Pause()
+		{
+			Process.Start("sh", "-c 'kill -STOP $(cat /tmp/devicesim.pid)'").WaitForExit();
+		}
+
+		public static void Resume()
+		{
+			Process.Start("sh", "-c 'kill -CONT $(cat /tmp/devicesim.pid)'").WaitForExit();
+		}
+
 		private static void Run(string script)
 		{
 			ProcessStartInfo info = new ProcessStartInfo("sh", Path.Combine(Root, "stubs/devicesim/" + script));

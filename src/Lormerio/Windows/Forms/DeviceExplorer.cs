@@ -203,9 +203,13 @@ namespace Lormerio.Windows.Forms
 			m_tree.SelectedNode = first != null ? first : m_root;
 		}
 
-		/// <summary>Finds the device at an address through the first adapter and adds it to the tree.</summary>
+		/// <summary>Finds the device at an address through the first adapter and adds it to the tree;
+		/// throws for an address no device can have.</summary>
 		public void AddDevice(IPAddress address)
 		{
+			byte host = address.GetAddressBytes()[3];
+			if (host == 0 || host == 255)
+				throw new ArgumentException(EvletixResource.GetString("Message", "No_0or255"));
 			DeviceFinder finder = m_networkIfaceList.Count > 0 ? CreateFinder((string)m_networkIfaceList[0]) : null;
 			Device device = null;
 			if (finder != null)
