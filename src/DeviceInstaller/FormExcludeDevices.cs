@@ -21,7 +21,7 @@ namespace DeviceInstaller
 		public FormExcludeDevices(string excludedIds)
 		{
 			InitializeComponent();
-			string[] ids = excludedIds.Split(',');
+			string[] ids = (excludedIds == null ? "" : excludedIds).Split(',');
 			foreach (FirmwareType type in XToolResource.Products.FirmwareTypes)
 			{
 				checkedListBoxTypes.Items.Add(new DevicePair(type), Array.IndexOf(ids, type.ID) >= 0);
