@@ -73,27 +73,43 @@ namespace DeviceInstaller.Tests
 	}
 
 	/// <summary>
-	/// The program as Main starts it: Form1 run by Application.Run on a UI thread of its own.
+	/// The program as Main starts it: Form1 shown on a UI thread with a message loop. All of them share one
+	/// UI thread, as Mono's WinForms posts every thread's events through the first UI thread it saw.
 	/// Tests click its menu items and answer its dialogs through this.
 	/// </summary>
 	public class App : IDisposable
 	{
 		public Form1 Form;
-		private Thread m_ui;
+		private static Control s_host;
+
+		static App()
+		{
+			ManualResetEvent ready = new ManualResetEvent(false);
+			Control host = null;
+			Thread ui = new Thread(delegate()
+			{
+				Application.EnableVisualStyles();
+				host = new Control();
+				host.CreateControl();
+				ready.Set();
+				Application.Run();
+			});
+			ui.SetApartmentState(ApartmentState.STA);
+			ui.IsBackground = true;
+			ui.Start();
+			ready.WaitOne();
+			s_host = host;
+		}
 
 		public App()
 		{
 			ManualResetEvent ready = new ManualResetEvent(false);
-			m_ui = new Thread(delegate()
+			s_host.BeginInvoke(new Action(delegate
 			{
-				Application.EnableVisualStyles();
 				Form = new Form1();
 				Form.Shown += delegate { ready.Set(); };
-				Application.Run(Form);
-			});
-			m_ui.SetApartmentState(ApartmentState.STA);
-			m_ui.IsBackground = true;
-			m_ui.Start();
+				Form.Show();
+			}));
 			Assert.True(ready.WaitOne(60000), "main window did not show");
 		}
 
@@ -109,24 +125,24 @@ namespace DeviceInstaller.Tests
 
 		public T UI<T>(Func<T> f)
 		{
-			return (T)Form.Invoke(f);
+			return (T)s_host.Invoke(f);
 		}
 
 		public void UI(Action a)
 		{
-			Form.Invoke(a);
+			s_host.Invoke(a);
 		}
 
 		/// <summary>Clicks a menu item or toolbar button without waiting, so that a dialog it opens can be answered.</summary>
 		public void Click(string item)
 		{
 			ToolStripItem control = Get<ToolStripItem>(item);
-			Form.BeginInvoke(new Action(control.PerformClick));
+			s_host.BeginInvoke(new Action(control.PerformClick));
 		}
 
 		public void Key(Keys key)
 		{
-			Form.BeginInvoke(new Action(delegate { typeof(Form1).GetMethod("Form1_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, new object[] { Form, new KeyEventArgs(key) }); }));
+			s_host.BeginInvoke(new Action(delegate { typeof(Form1).GetMethod("Form1_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, new object[] { Form, new KeyEventArgs(key) }); }));
 		}
 
 		public static void WaitFor(Func<bool> condition, int seconds, string what)
@@ -193,12 +209,22 @@ namespace DeviceInstaller.Tests
 			return Lormerio.Common.EvletixResource.GetString(category, name);
 		}
 
+		/// <summary>Closes the main window, as the user would, answering what it asks first.</summary>
 		public void Dispose()
 		{
-			if (m_ui.IsAlive)
+			Form.BeginInvoke(new Action(Form.Close));
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (!UI(() => Form.IsDisposed) && DateTime.Now < end)
 			{
-				Form.BeginInvoke(new Action(Form.Close));
-				m_ui.Join(30000);
+				Thread.Sleep(200);
+				s_host.BeginInvoke(new Action(delegate
+				{
+					foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
+					{
+						if (f != Form && f.Visible)
+							f.DialogResult = DialogResult.OK;
+					}
+				}));
 			}
 		}
 	}
