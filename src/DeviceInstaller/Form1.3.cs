@@ -47,7 +47,7 @@ namespace DeviceInstaller
                 case Keys.F8:
                     Recover_Click(sender, e);
                     break;
-                case Keys.S:
+                case Keys.S | Keys.Control | Keys.Shift:
                     if (m_ACS)
                     {
                         setNamesToolStripMenuItem.Visible = true;

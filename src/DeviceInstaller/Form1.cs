@@ -369,9 +369,9 @@ namespace DeviceInstaller
 				    try
 				    {
 						string [] tokens = readLine.Split(',');
-					    string mac = tokens[0].Trim('\"');
-					    string ip = tokens[1].Trim('\"');
-					    string name = tokens[5].Trim('\"');
+					    string mac = tokens[1].Trim('\"');
+					    string ip = tokens[0].Trim('\"');
+					    string name = tokens[2].Trim('\"');
 
 					    DeviceImportItem item = new DeviceImportItem(mac, ip, name);
 					    importItems.Add(item);

@@ -162,7 +162,7 @@ namespace DeviceInstaller.Tests
 		}
 
 		/// <summary>Waits for a window of the type to open and returns it.</summary>
-		public T Dialog<T>(int seconds = 30) where T : Form
+		public T Dialog<T>(int seconds = 30, Func<T, bool> which = null) where T : Form
 		{
 			T found = null;
 			WaitFor(delegate
@@ -171,7 +171,7 @@ namespace DeviceInstaller.Tests
 				{
 					foreach (Form f in Application.OpenForms)
 					{
-						if (f is T && f.Visible)
+						if (f is T && f.Visible && (which == null || which((T)f)))
 							return (T)f;
 					}
 					return null;
