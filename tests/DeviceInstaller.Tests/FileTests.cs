@@ -67,7 +67,7 @@ namespace DeviceInstaller.Tests
 				Assert.Contains("Setup Record 2", text);
 				Assert.Contains("50 6F 72 74 31 ", text);
 				app.UI(() => view.Close());
-				File.WriteAllText(path, "not a record file");
+				File.WriteAllText(path, "This text file is no setup record file. " + new string('-', 200));
 				ChooseFile(app, app.Get<OpenFileDialog>("openFileDialogViewSetupRec"), "setupRecordFileToolStripMenuItem", path);
 				Assert.Contains(App.Lang("Error", "NotSetupRecFile"), app.MessageBox());
 			}
