@@ -571,7 +571,6 @@ namespace DeviceInstaller
 					case 0:
 						try
 						{
-							printPreviewDetails.Close();
 							listViewItemNumber = 0;
 							printPreviewDetails.Document = new BugFixPrintDocument();
 							printPreviewDetails.Document.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printDocDetails_PrintPage);
@@ -588,7 +587,6 @@ namespace DeviceInstaller
 					case 2:
 						try
 						{
-							printPreviewTelnet.Close();
 							telnetLineNumber = 0;
 							printPreviewTelnet.Document = new BugFixPrintDocument();
 							printPreviewTelnet.Document.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printDocTelnet_PrintPage);
