@@ -481,6 +481,7 @@ namespace DeviceInstaller
                 if (result != DialogResult.OK)
                 {
                     e.Cancel = true;
+                    return;
                 }
             }
 

@@ -212,6 +212,8 @@ namespace DeviceInstaller.Tests
 		/// <summary>Closes the main window, as the user would, answering what it asks first.</summary>
 		public void Dispose()
 		{
+			if (UI(() => Form.IsDisposed))
+				return;
 			Form.BeginInvoke(new Action(Form.Close));
 			DateTime end = DateTime.Now.AddSeconds(30);
 			while (!UI(() => Form.IsDisposed) && DateTime.Now < end)
