@@ -63,8 +63,6 @@ namespace Dart.PowerTCP.Telnet
 			m_data = data;
 		}
 
-		public byte[] Buffer { get { return m_data; } }
-
 		public override string ToString()
 		{
 			return Encoding.Default.GetString(m_data);
@@ -85,14 +83,6 @@ namespace Dart.PowerTCP.Telnet
 
 	public class OptionEventArgs : EventArgs
 	{
-		private Option m_option;
-
-		public OptionEventArgs(Option option)
-		{
-			m_option = option;
-		}
-
-		public Option Option { get { return m_option; } }
 	}
 
 	public delegate void SegmentEventHandler(object sender, SegmentEventArgs e);
@@ -341,7 +331,7 @@ namespace Dart.PowerTCP.Telnet
 				if (agree && option.Code == OptionCode.WindowSize)
 					Write(IAC, SB, code, 0, (byte)m_windowSize.Width, 0, (byte)m_windowSize.Height, IAC, SE);
 				if (option != null && ClientOptionChanged != null)
-					ClientOptionChanged(this, new OptionEventArgs(option));
+					ClientOptionChanged(this, new OptionEventArgs());
 			}
 			else
 			{
@@ -349,7 +339,7 @@ namespace Dart.PowerTCP.Telnet
 				bool agree = verb == WILL && option != null;
 				Write(IAC, agree ? DO : DONT, code);
 				if (option != null && ServerOptionChanged != null)
-					ServerOptionChanged(this, new OptionEventArgs(option));
+					ServerOptionChanged(this, new OptionEventArgs());
 			}
 		}
 

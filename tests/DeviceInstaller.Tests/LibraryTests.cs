@@ -48,7 +48,7 @@ namespace DeviceInstaller.Tests
 		public void HardwareAddressesParseWithOrWithoutSeparatorsOnly()
 		{
 			Assert.Equal(new byte[] { 0, 0x20, 0x4A, 1, 2, 0xFF }, HardwareAddress.Parse("00204a0102ff").GetAddressBytes());
-			Assert.Equal("00-20-4A-01-02-FF", HardwareAddress.Parse("00:20:4A:01:02:FF").ToString());
+			Assert.Equal(new byte[] { 0, 0x20, 0x4A, 1, 2, 0xFF }, HardwareAddress.Parse("00:20:4A:01:02:FF").GetAddressBytes());
 			Assert.Throws<FormatException>(() => HardwareAddress.Parse("00-20-4A-01-02"));
 			Assert.Throws<FormatException>(() => HardwareAddress.Parse("00-20-4A-01-02-GG"));
 		}

@@ -31,10 +31,5 @@ namespace Lormerio.Net
 		{
 			return (byte[])m_bytes.Clone();
 		}
-
-		public override string ToString()
-		{
-			return BitConverter.ToString(m_bytes);
-		}
 	}
 }

@@ -24,7 +24,6 @@ namespace Lormerio.Platforms
 	{
 		public const int Port = 30718;
 		public const byte CmdQuery = 0xF6, CmdGetConfig = 0xF8, CmdSetConfig = 0xFA, CmdAssign = 0xF4, CmdReset = 0x04;
-		public const byte CmdReadRecord = 0xE0, CmdWriteRecord = 0xC0;
 		public const int RecordLength = 120;
 
 		public event PropertyChangedEventHandler PropertyChanged;
@@ -404,10 +403,5 @@ namespace Lormerio.Platforms
 			return text;
 		}
 		#endregion
-
-		public override string ToString()
-		{
-			return m_hardwareAddress;
-		}
 	}
 }

@@ -41,11 +41,6 @@ namespace Lormerio.Platforms
 			set { m_device = value; }
 		}
 
-		public bool Cancelled
-		{
-			get { return m_cancelled; }
-		}
-
 		/// <summary>Does the work; throws to fail.</summary>
 		protected abstract void Run();
 
@@ -136,11 +131,6 @@ namespace Lormerio.Platforms
 		{
 			m_name = name;
 			m_tasks = tasks;
-		}
-
-		public Task[] Tasks
-		{
-			get { return m_tasks; }
 		}
 
 		protected override void Run()
