@@ -54,6 +54,24 @@ namespace DeviceInstaller.Tests
 		}
 	}
 
+	public class SorterTests
+	{
+		[Fact]
+		public void IpColumnSortsByNumberOtherColumnsByText()
+		{
+			System.Windows.Forms.ListViewItem nine = new System.Windows.Forms.ListViewItem(new string[] { "b", "", "", "10.77.0.9" });
+			System.Windows.Forms.ListViewItem ten = new System.Windows.Forms.ListViewItem(new string[] { "a", "", "", "10.77.0.10" });
+			nine.Tag = new Device { Address = IPAddress.Parse("10.77.0.9") };
+			ten.Tag = new Device { Address = IPAddress.Parse("10.77.0.10") };
+			ListViewColumnSorter sorter = new ListViewColumnSorter { SortColumn = 3, Order = System.Windows.Forms.SortOrder.Ascending };
+			Assert.True(sorter.Compare(nine, ten) < 0);
+			sorter.Order = System.Windows.Forms.SortOrder.Descending;
+			Assert.True(sorter.Compare(nine, ten) > 0);
+			sorter.SortColumn = 0;
+			Assert.True(sorter.Compare(nine, ten) < 0);
+		}
+	}
+
 	/// <summary>The task manager's rules.</summary>
 	public class TaskManagerTests
 	{
