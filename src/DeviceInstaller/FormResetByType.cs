@@ -35,7 +35,7 @@ namespace DeviceInstaller
 				EvletixResource.GetString("Caption", "ToReset"), MessageBoxButtons.YesNo) != DialogResult.Yes)
 				return;
 			DeviceFinder finder = new DeviceFinder(true);
-			finder.NetworkInterface = Array.Find(finder.InterfaceList, delegate(NetworkInterface ni) { return ni.ToString() == m_adapter; });
+			finder.NetworkInterface = finder.FindInterface(m_adapter);
 			Cursor = Cursors.WaitCursor;
 			try
 			{

@@ -29,14 +29,16 @@ namespace Lormerio.Platforms
 			if (initInterfaces)
 				InitNetworkInterfaceList();
 			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\DeviceInstaller4.2"))
-			{
-				string setting = key.GetValue("NetworkIface0") as string;
-				foreach (NetworkInterface ni in InterfaceList)
-				{
-					if (setting != null && (setting == ni.ToString() || setting == ni.Description))
-						m_networkInterface = ni;
-				}
-			}
+				m_networkInterface = FindInterface(key.GetValue("NetworkIface0") as string);
+		}
+
+		/// <summary>The adapter an adapter setting names: "Description (address)", or its description alone; or null.</summary>
+		public NetworkInterface FindInterface(string adapter)
+		{
+			if (adapter == null)
+				return null;
+			NetworkInterface found = Array.Find(InterfaceList, delegate(NetworkInterface ni) { return ni.ToString() == adapter; });
+			return found != null ? found : Array.Find(InterfaceList, delegate(NetworkInterface ni) { return ni.Description == adapter.Split('(')[0].Trim(); });
 		}
 
 		public NetworkInterface[] InterfaceList

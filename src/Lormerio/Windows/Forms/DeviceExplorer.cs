@@ -139,27 +139,12 @@ namespace Lormerio.Windows.Forms
 			thread.Start();
 		}
 
-		/// <summary>A finder for the adapter that matches "Description (address)", or its description alone.</summary>
+		/// <summary>A finder for the adapter named, or null when this machine hasn't it.</summary>
 		private DeviceFinder CreateFinder(string adapter)
 		{
 			DeviceFinder finder = new DeviceFinder(true);
-			foreach (Lormerio.Platforms.NetworkInterface ni in finder.InterfaceList)
-			{
-				if (ni.ToString() == adapter)
-				{
-					finder.NetworkInterface = ni;
-					return finder;
-				}
-			}
-			foreach (Lormerio.Platforms.NetworkInterface ni in finder.InterfaceList)
-			{
-				if (ni.Description == adapter.Split('(')[0].Trim())
-				{
-					finder.NetworkInterface = ni;
-					return finder;
-				}
-			}
-			return null;
+			finder.NetworkInterface = finder.FindInterface(adapter);
+			return finder.NetworkInterface != null ? finder : null;
 		}
 
 		private void ShowResults(List<DeviceFinder> finders, List<Device[]> results, DeviceImportCollection items)
