@@ -117,6 +117,29 @@ namespace DeviceInstaller.Tests
 		}
 
 		[Fact]
+		public void ClosingTheWindowDuringASearchEndsQuietly()
+		{
+			System.Exception thrown = null;
+			System.UnhandledExceptionEventHandler record = (s, e) => { thrown = (System.Exception)e.ExceptionObject; Thread.Sleep(Timeout.Infinite); };
+			System.AppDomain.CurrentDomain.UnhandledException += record;
+			App app = Started();
+			Sim.Pause();
+			try
+			{
+				app.Key(Keys.F5);
+				app.Dispose();
+				Assert.True(app.UI(() => app.Form.IsDisposed));
+				Thread.Sleep(4000);
+				Assert.Null(thrown);
+			}
+			finally
+			{
+				Sim.Resume();
+				System.AppDomain.CurrentDomain.UnhandledException -= record;
+			}
+		}
+
+		[Fact]
 		public void DetailsBranchPerDeviceFamily()
 		{
 			using (App app = Started())

@@ -133,7 +133,14 @@ namespace Lormerio.Windows.Forms
 					finders.Add(finder);
 					results.Add(devices);
 				}
-				BeginInvoke(new ThreadStart(delegate { ShowResults(finders, results, items); }));
+				try
+				{
+					BeginInvoke(new ThreadStart(delegate { ShowResults(finders, results, items); }));
+				}
+				catch (InvalidOperationException)
+				{
+					// the window has closed: nothing to show
+				}
 			});
 			thread.IsBackground = true;
 			thread.Start();
