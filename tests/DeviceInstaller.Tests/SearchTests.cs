@@ -140,6 +140,19 @@ namespace DeviceInstaller.Tests
 		}
 
 		[Fact]
+		public void StatusReturnsToReadyWhenTheTasksEnd()
+		{
+			using (App app = Started())
+			{
+				ToolStripStatusLabel status = app.Get<ToolStripStatusLabel>("tsStatusText");
+				app.UIWait(() => status.Text == App.Lang("Status", "Ready"), 30, "the search to end");
+				app.UI(() => { status.Text = ""; Item(app, "10.77.0.10").Selected = true; });
+				app.UI(() => app.Get<MenuItem>("menuItem6").PerformClick());
+				app.UIWait(() => status.Text == App.Lang("Status", "Ready"), 30, "Ready after getting the configuration");
+			}
+		}
+
+		[Fact]
 		public void DetailsBranchPerDeviceFamily()
 		{
 			using (App app = Started())
