@@ -133,7 +133,7 @@ namespace Lormerio.Platforms
 					Raise(delegate { if (Complete != null) Complete(this, new TaskEventArgs(task)); });
 				else
 					Raise(delegate { if (Cancel != null) Cancel(this, new CancelEventArgs(task.CancelText)); });
-				Raise(delegate { if (Status != null && !Busy && m_current == null) Status(this, null); });
+				Raise(delegate { if (Status != null && !Busy && !CurrentTaskRunning) Status(this, null); });
 			}
 		}
 
