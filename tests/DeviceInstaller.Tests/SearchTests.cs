@@ -265,9 +265,9 @@ namespace DeviceInstaller.Tests
 				app.UIWait(() => list.View == View.Details, 10, "details view");
 				app.UI(() => Item(app, "10.77.0.16").Selected = true);
 				app.Call("deviceListView_KeyPress", null, new KeyPressEventArgs('.'));
-				app.UI(() => Item(app, "10.77.0.15").Selected = true);
+				app.UI(() => { Item(app, "10.77.0.15").Selected = true; Item(app, "10.77.0.13").Selected = true; Item(app, "10.77.0.12").Selected = true; });
 				app.Click("deleteToolStripMenuItem");
-				app.UIWait(() => list.Items.Count == 5 && Item(app, "10.77.0.15") == null && Item(app, "10.77.0.16") == null, 10, "two devices removed");
+				app.UIWait(() => list.Items.Count == 3 && Item(app, "10.77.0.13") == null && Item(app, "10.77.0.15") == null && Item(app, "10.77.0.16") == null, 10, "four devices removed");
 				app.Call("deviceListView_ColumnClick", null, new ColumnClickEventArgs(4));
 				app.Call("deviceListView_ColumnClick", null, new ColumnClickEventArgs(4));
 				Assert.Equal("00-20-4A-40-00-01", app.UI(() => list.Items[0].SubItems[4].Text));

@@ -63,6 +63,8 @@ namespace DeviceInstaller.Tests
 				Assert.Equal("http://10.77.0.11/setup", app.UI(() => address.Text));
 				app.UI(() => OptionsTests.Field<ToolStripButton>(web, "tsbHome").PerformClick());
 				Assert.Equal("http://10.77.0.11:80", app.UI(() => address.Text));
+				foreach (long progress in new long[] { -1, 150 })
+					app.UI(() => typeof(WebConfig).GetMethod("webBrowser1_ProgressChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(web, new object[] { null, new WebBrowserProgressChangedEventArgs(progress, 100) }));
 				NotOnline(app, "10.77.0.12", 1, "WebNotOnline");
 			}
 		}

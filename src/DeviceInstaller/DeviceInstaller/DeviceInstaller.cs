@@ -546,7 +546,7 @@ namespace DeviceInstaller
 		{
 			m_cancelAllPings = true;
 			Thread.Sleep(100);
-			foreach (ListViewItem lvi in deviceListView.Items)
+			foreach (ListViewItem lvi in new ArrayList(deviceListView.Items))
 			{
 				if (lvi.Selected == true)
 				{

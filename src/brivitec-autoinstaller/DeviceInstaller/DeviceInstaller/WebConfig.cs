@@ -588,7 +588,7 @@ namespace DeviceInstaller
         {
             progressBar.Maximum = (int)e.MaximumProgress;
             progressBar.Minimum = 0;
-            progressBar.Value = (int)e.CurrentProgress;
+            progressBar.Value = (int)Math.Max(0, Math.Min(e.CurrentProgress, e.MaximumProgress));
             prevStatus = webBrowser1.StatusText;
             Status(webBrowser1.StatusText);
         }
