@@ -1,802 +1,540 @@
 using System;
 using System.Collections;
-using System.ComponentModel;
 using System.Drawing;
-using System.Windows.Forms;
-using System.IO;
-using System.Net;
-using System.Net.NetworkInformation;
-using Lormerio.Platforms;
-using Lormerio.Installer;
-using Lormerio.Installer.Search;
-using Lormerio.Windows.Forms;
-using Lormerio.Common;
 using System.Drawing.Printing;
-using System.Diagnostics;
-
+using System.Globalization;
+using System.Net.NetworkInformation;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Lormerio.Common;
+using Lormerio.Platforms;
+using Lormerio.Windows.Forms;
+using Microsoft.Win32;
+using DeviceListView = DeviceInstaller.DiListView;
+using DeviceTreeView = Lormerio.Windows.Forms.DeviceExplorer;
 namespace DeviceInstaller
 {
 	public partial class Form1 : Form
 	{
-		private void SetConfig(object sender, EventArgs e)
+		public FormDiag			formDiag;
+		private System.ComponentModel.IContainer components;
+
+		private ImageList			imageListIcons;
+		private OpenFileDialog	openFileDialogImport;
+		private SaveFileDialog	saveFileDialogExport;
+		private	PrintDocument		printDocDeviceList;
+		private	PrintDialog			printDialogDeviceList;
+		private System.Windows.Forms.ColumnHeader columnHeaderIPAddress;
+		private System.Windows.Forms.ColumnHeader columnHeaderHardwareAddress;
+		private System.Windows.Forms.ColumnHeader columnHeaderName;
+		private System.Windows.Forms.OpenFileDialog openFileDialogOpen;
+		private System.Windows.Forms.SaveFileDialog saveFileDialogSaveAs;
+		private int							cnt;
+		private	ListViewColumnSorter	m_objComparer = null;
+		private string m_filepath	= null;
+		private string m_appname;
+		private System.Windows.Forms.ContextMenu contextMenu1;
+		private System.Windows.Forms.MenuItem menuItem6;
+		private System.Windows.Forms.MenuItem menuItem7;
+		private System.Windows.Forms.MenuItem menuItem8;
+		private System.Windows.Forms.MenuItem menuItem9;
+		private System.Windows.Forms.ColumnHeader columnHeaderType;
+		private System.Windows.Forms.ImageList imageListListLarge;
+		private Icon[]									m_iconArray;
+		private FormRecover m_frmRecover;
+		private Lormerio.Platforms.DeviceFinder m_finder = null;
+		private System.Windows.Forms.ColumnHeader columnHeaderGroup;
+		private System.Windows.Forms.ColumnHeader columnHeaderStatus;
+		private TaskManager m_worker = null;
+		private System.Windows.Forms.ColumnHeader columnHeader7;
+		private System.Windows.Forms.ColumnHeader columnHeader8;
+		private System.Windows.Forms.ColumnHeader columnHeader9;
+		private System.Windows.Forms.ColumnHeader columnHeader11;
+		private System.Windows.Forms.ColumnHeader columnHeader1;
+		private string[] savedToolTips;
+		private TaskGroup m_taskgroup;
+		private bool m_bMessageShown = false;
+		private bool m_threadStarted = false;
+		private Device m_pingDevice = null;
+		private bool m_useActualAddress = false;
+		private System.Threading.Mutex m_pingThreadMutex = null;
+		private System.Windows.Forms.TabControl tabControl1;
+		private System.Windows.Forms.TabPage tabDeviceDetails;
+		private System.Windows.Forms.TabPage tabWebConfig;
+		private System.Windows.Forms.TabPage tabTelnetConfig;
+		private System.Windows.Forms.Panel panel1;
+		private System.Windows.Forms.ColumnHeader columnHeader2;
+		private System.Windows.Forms.ColumnHeader columnHeader3;
+		private DeviceListView listViewDetails;
+		private bool m_cancelAllPings = false;
+		private DeviceTreeView deviceTreeView;
+		private DeviceListView deviceListView;
+		private Device currentlySelectedDevice;
+		private System.Windows.Forms.PrintPreviewDialog printPreviewDeviceList;
+		private PrintDocument printDocTelnet;
+		private System.Windows.Forms.PrintDialog printDialogTelnet;
+		private System.Windows.Forms.PrintPreviewDialog printPreviewTelnet;
+		private System.Collections.ArrayList m_NetworkIfaceList;
+		private	PrintDocument printDocDetails;
+		private	PrintDialog printDialogDetails;
+		private int telnetLineNumber = 0;
+		private PrintPreviewDialog printPreviewDetails;
+		private int listViewItemNumber = 0;
+		private bool weHaveRed = false;
+		private bool showRed = false;
+		private bool assigning = false;
+		private string LogFile = null;
+		private string DocumentList;
+		private bool LogUpgrade;
+		private bool LogSearch;
+		private bool MarkAsUnreachable = true;
+		private bool WarnImportDevices;
+		private bool Persist = true;
+		private bool UseCategoryVersion= false;
+		private bool AllowReset= false;
+		private int MaxLogFileSize = 1;
+		private int UnicastWaitTime = 20;
+		private int BroadcastWaitTime = 20;
+		private int FtpReadTimeout = 20000;
+		private int FtpWriteTimeout = 20000;
+		private int PromptDays = 30;
+		private bool PromptPIB = true;
+		private DateTime PromptDate = new DateTime (2000,1,1);
+		private string ExcludedIds = "";
+		private	bool m_ACS = false;
+		private bool m_tempRedDevice;
+		private System.Windows.Forms.TabPage tabSetupRecords;
+		private System.Windows.Forms.TextBox txtSetupDisplay;
+		private System.Windows.Forms.OpenFileDialog openFileDialogViewSetupRec;
+		private string LogFileViewer = null;
+		private System.Windows.Forms.SplitContainer splitContainer1;
+		private System.Windows.Forms.ToolTip toolTipDown;
+		private System.Windows.Forms.ToolStrip toolStrip1;
+		private System.Windows.Forms.ToolStripButton tsbSearch;
+		private System.Windows.Forms.ToolStripButton tsbExclude;
+		private System.Windows.Forms.ToolStripButton tsbAssign;
+		private System.Windows.Forms.ToolStripButton tsbUpgrade;
+		private System.Windows.Forms.ToolStrip toolStrip3;
+		private System.Windows.Forms.ToolStripButton tsbRefresh;
+		private System.Windows.Forms.MenuStrip menuStrip1;
+		private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem newToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem openToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem saveToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem saveAsToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem saveSetupRecordsToolStripMenuItem;
+		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem1;
+		private System.Windows.Forms.ToolStripMenuItem printToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem printPreviewToolStripMenuItem;
+		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem2;
+		private System.Windows.Forms.ToolStripMenuItem cancelPendingTasksToolStripMenuItem;
+		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem3;
+		private System.Windows.Forms.ToolStripMenuItem exitToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem editToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem deleteToolStripMenuItem;
+		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem4;
+		private System.Windows.Forms.ToolStripMenuItem selectAllToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem viewToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem deviceToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem toolsToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem helpToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem clearSelectionToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem deviceListToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem iconsToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem detailsToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem deviceNodeTextToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem hardwareAddressToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem iPAddressToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem nameToolStripMenuItem;
+		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem5;
+		private System.Windows.Forms.ToolStripMenuItem expandAllToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem collapseAllToolStripMenuItem;
+		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem6;
+		private System.Windows.Forms.ToolStripMenuItem logFileToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem setupRecordFileToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem searchToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem addDeviceToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem assignIPAddressToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem resetToolStripMenuItem;
+		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem7;
+		private System.Windows.Forms.ToolStripMenuItem upgradeToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem excludeDevicesoolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem pingToolStripMenuItem;
+		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem8;
+		private System.Windows.Forms.ToolStripMenuItem advancedToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem recoverFirmwareToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem resetByDeviceTypeToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem optionsToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem languageInformationToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem setNamesToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem supportedDeviceServersToolStripMenuItem;
+		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem9;
+		private System.Windows.Forms.ToolStripMenuItem productInformationBaseToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem contentsToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem releaseNotesToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem lormerioSupportWebsiteToolStripMenuItem;
+		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem10;
+		private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;
+		private System.Windows.Forms.StatusStrip statusStrip1;
+		private System.Windows.Forms.ToolStripProgressBar tsProgress;
+		private System.Windows.Forms.ToolStripStatusLabel tsStatusText;
+		private System.Windows.Forms.ImageList statusImageListIcons;
+		private System.ComponentModel.BackgroundWorker bgwProgress;
+		private bool inProgress = false;
+		private bool m_busy = true;
+		private bool m_forceBusy = true;
+		#region Constructor
+		public Form1()
 		{
-			Task [] setconfigs_array = new Task[deviceListView.SelectedItems.Count];
-
-			for(int i=0; i<deviceListView.SelectedItems.Count; i++)
+			try
 			{
-				Device d = (Device)deviceListView.SelectedItems[i].Tag;
-
-				// if the device has been modified, save
-				// otherwise, request the config again
-				// this is done so we don't have to worry about protocol
-				// and platform issues
-
-				if(d.Modified)
+				CultureInfo ci = CultureInfo.CurrentCulture;
+				ci.ClearCachedData();
+				// fix for .Net Zh bug
+				ci = CultureInfo.CurrentCulture;
+				if (ci.TwoLetterISOLanguageName == "zh"|| ci.TwoLetterISOLanguageName == "ja")
 				{
-					setconfigs_array[i] = new TaskSetConfig(d, m_worker);
+					Thread.CurrentThread.CurrentUICulture = new CultureInfo(ci.Parent.LCID);
 				}
-				else
-				{
-					setconfigs_array[i] = new TaskGetConfig(d);
-				}
-			}
-
-			m_worker.AddTask(new TaskGroup(LtxResource.GetString("Task", "UpdatingSettings"), setconfigs_array));
-		}
-
-		private void Ping_Click(object sender, EventArgs e)
-		{
-			if( ! NetworkTest() ) return;
-			FormPing f = new FormPing();
-
-			if (deviceListView.Visible == true)
-			{
-				if(deviceListView.SelectedItems.Count == 1 )
-	            {
-					Device d = (Device)deviceListView.SelectedItems[0].Tag;
-
-					f.textBoxIPAddress.Text = d.Address.ToString();
-				}
-			}
-			else if (listViewDetails.Visible == true && currentlySelectedDevice != null)
-			{
-				f.textBoxIPAddress.Text = currentlySelectedDevice.Address.ToString();
-			}
-
-			f.ShowDialog();
-		}
-
-		private void processBusyWarning()
-		{
-			MessageBox.Show(this, LtxResource.GetString("Message", "BusyWarning"), 
-				LtxResource.GetString("Caption", "BusyWarning"));
-		}
-		
-		private void Config(object sender, EventArgs e)
-		{
-			if(m_busy) return;
-			
-			m_cancelAllPings = true; // this flag clears the top Ping combo after Upgrade
-			
-			if(m_worker.Busy)
-			{
-				processBusyWarning();
-				return;
-			}
-
-			int count = deviceListView.SelectedItems.Count;
-			
-			if(count == 0) return;
-
-			TaskGetConfig [] tgc_array = new TaskGetConfig[count];
-
-			for(int i=0; i < count; i++)
-			{
-				Device d = (Device)deviceListView.SelectedItems[i].Tag;
-
-				tgc_array[i] = new TaskGetConfig(d);
-			}
-			
-			TaskGroup group = new TaskGroup(LtxResource.GetString("Task", "GetConfig"), tgc_array);
-			
-			m_taskgroup = group;
-
-			m_worker.AddTask(group);
-		}
-
-		private void StartConfig(TaskGroup group)
-		{
-		}
-
-		private void Upgrade_Click(object sender, EventArgs e)
-		{
-			if(m_busy) return;			
-			
-			if(deviceListView.SelectedItems.Count > 1)
-			{
-				Device d1 = (Device)deviceListView.SelectedItems[0].Tag;
-
-				Device [] devices = new Device[deviceListView.SelectedItems.Count];
+				XToolResource.Culture = Thread.CurrentThread.CurrentUICulture;
+				// load appropriate resource
+				XToolResource.ResourceManager = new System.Resources.ResourceManager("DeviceInstaller.Lang", Assembly.GetExecutingAssembly());
+				EvletixResource.ResourceManager = new System.Resources.ResourceManager("DeviceInstaller.Lang", Assembly.GetExecutingAssembly());
+				// Make sure device to be refreshed after task completed if reset was applied to current device
+				Util.m_taskDevice = null;
+				// Set the Find thread object to null if we are no longer pinging it.
+				Util.m_pingDevice = null;
+				#region Some windows forms specific initializations that have to performed before any other object
+				InitializeComponent();
+				// must set the initial directory after InitializeComponent.
+				openFileDialogImport.InitialDirectory = DataDirectory;
+				openFileDialogOpen.InitialDirectory = DataDirectory;
+				openFileDialogViewSetupRec.InitialDirectory = DataDirectory;
+				saveFileDialogExport.InitialDirectory = DataDirectory;
+				saveFileDialogSaveAs.InitialDirectory = DataDirectory;
+				//Create a hidden form.
+				formDiag = new FormDiag();
+				formDiag.Visible = false;
+				Mediator.Add("FormDiag", formDiag);
 				
-				devices[0] = d1;
-
-				for(int i=1; i<deviceListView.SelectedItems.Count; i++)
-				{
-					Device d2 = (Device)deviceListView.SelectedItems[i].Tag;
-						
-					if(d1.FirmwareType.ID != d2.FirmwareType.ID)
-					{
-						MessageBox.Show(this, LtxResource.GetString("Error", "NotSameType"));
-						return;
-					}
-
-					devices[i] = d2;
-				}
-
-				FormInstallWizard form = new FormInstallWizard(m_finder, m_worker, devices);
+				Busy(true);
+				searchToolStripMenuItem.Enabled = false;
+				assignIPAddressToolStripMenuItem.Enabled = false;
+				Control.CheckForIllegalCrossThreadCalls = false;
+				m_NetworkIfaceList = new ArrayList();
+				deviceTreeView.NetworkIfaceList = m_NetworkIfaceList;
+				deviceTreeView.DeviceExplorerFindComplete += new FindCompleteHandler(deviceTreeView_DeviceExplorerFindComplete);
+				deviceTreeView.DeviceExplorerSearch += new SearchHandler(deviceTreeView_DeviceExplorerSearch);
+				m_NetworkIfaceList.Clear();
+				GetAppValues();
 				
-				form.StartPosition = FormStartPosition.CenterParent;
-
-				form.ShowDialog(this);
-				
-				// Need to update all of these so we can update their configs
-				foreach(Device dvc in devices)
-				{
-					deviceTreeView.UpdateCategory(dvc);
-				}
-
-				if(form.UserCancelled == true)
-					OnStatus(this, new StatusEventArgs(LtxResource.GetString("Status", "UpgradeCancelled"), (int) StatusEventArgs.TaskImages.Cancel, true, ProgressBarStyle.Continuous));
-			}
-			else
-			{
-				Device d = null;
-				Device [] devices = null;
-
-				if (deviceListView.SelectedItems.Count == 1)
-				{
-					d = (Device)deviceListView.SelectedItems[0].Tag;
-				}
-				else if (currentlySelectedDevice != null)
-				{
-					d = currentlySelectedDevice;
-				}
-				else
-				{
-					return;
-				}
-
-				if( d.OnlineStatus != OnlineStatus.Online && d.OnlineStatus != OnlineStatus.RedBoot)
-				{
-					return;
-				}
-
-				devices = new Device[1];
-				devices[0] = d;
-				FormInstallWizard form = new FormInstallWizard(m_finder, m_worker, d, (Installation)null);
-				
-				form.StartPosition = FormStartPosition.CenterParent;
-
-				form.ShowDialog(this);
-
-
-				// Need to update all of these so we can update their configs
-				foreach(Device dvc in devices)
-				{
-					deviceTreeView.UpdateCategory(dvc);
-				}
-				if(form.UserCancelled == true)
-					OnStatus(this, new StatusEventArgs(LtxResource.GetString("Status", "UpgradeCancelled"), (int) StatusEventArgs.TaskImages.Cancel, true, ProgressBarStyle.Continuous));
-			}
-		}
-
-		public void DeviceChanged(object sender, PropertyChangedEventArgs e)
-		{
-			Device d = (Device)sender;
-
-			if(e.PropertyName[0] == '@')
-			{
-				UpdateDevice(d, false);
-			}
-		}
-		
-		private void deviceListView_KeyPress(object sender, KeyPressEventArgs e)
-		{
-			// use the . key to delete an item
-			if(e.KeyChar == '.')
-			{
-				for(int i = deviceListView.SelectedItems.Count - 1; i >= 0; i--)
-				{
-					ListViewItem item = deviceListView.SelectedItems[i];
-					
-					Device dvc = (Device)item.Tag;
-
-					deviceTreeView.RemoveDeviceNode(dvc.HardwareAddress.ToString());
-
-					deviceListView.Items.Remove(item);
-				}
-			}
-		}
-		
-		private void Exit_Click(object sender, EventArgs e)
-		{
-			Close();
-		}
-
-		private void AddDevice_Click(object sender, EventArgs e)
-		{
-			bool ipparsedok = false;
-			if( ! NetworkTest() ) return;
-
-			
-			while(! ipparsedok)
-			{
-				FormAddDevice form = new FormAddDevice();			
-	            
-				DialogResult result = form.ShowDialog();
-
-	            if (result != DialogResult.OK)
-				{
-					return;
-	            }
-			
+				#region Initialize all the neccesary parameters.
 				try
 				{
-					IPAddress address = IPAddress.Parse(form.textBox1.Text);
-
-					deviceTreeView.AddDevice(address);
-					ipparsedok = true;
+					//Create the data directory it it doesnt exist.
+					CreateDataDirectory();
+					// Updated the products list.
+					UpdateProducts();
+					// Copy the pibx if required
+					if (XToolResource.Products.CopyPibx())
+					{
+						//Update products list again
+						UpdateProducts();
+					}
 				}
-				catch
-				{
-					MessageBox.Show(this, LtxResource.GetString("Error", "InvalidIP"));
-				}
-			}
-		}
+				catch{}
 				
-		private void deviceListView_ColumnClick(object sender, ColumnClickEventArgs e)
-		{
-			// Determine if clicked column is already the column that is being sorted.
-			if ( e.Column == m_objComparer.SortColumn )
-			{
-				// Reverse the current sort direction for this column.
-				if (m_objComparer.Order == SortOrder.Ascending)
+				XToolResource.UnicastWaitTime = UnicastWaitTime;
+				XToolResource.BroadcastWaitTime = BroadcastWaitTime;
+				XToolResource.FtpReadTimeout = FtpReadTimeout;
+				XToolResource.FptWriteTimeout = FtpWriteTimeout;
+				XToolResource.PromptPIB = PromptPIB;
+				XToolResource.ExcludedIds = ExcludedIds;
+				XToolResource.PromptDays = PromptDays;
+				XToolResource.LogFile = LogFile;
+				XToolResource.DocumentList = DocumentList;
+				XToolResource.MaxLogFileSize = MaxLogFileSize;
+				XToolResource.LogUpgrade = LogUpgrade;
+				XToolResource.MarkAsUnreachable = MarkAsUnreachable;
+				XToolResource.Persist = Persist;
+				XToolResource.LogSearch = LogSearch;
+				this.UpdateResetMenu(AllowReset);
+				deviceTreeView.UseCategoryVersion= UseCategoryVersion;
+
+				// get the DeviceInstallerID
+				Activation.DeviceInstallerID = Activation.CreateSerialNumberFromGUID();
+				if(Activation.DeviceInstallerKey != null && Activation.DeviceInstallerKey.Length > 0)
 				{
-					m_objComparer.Order = SortOrder.Descending;
+					// Validate the activation key 
+					Activation.Activated = Activation.ValidateActivationKey (Activation.DeviceInstallerID.Replace("-",""), Activation.DeviceInstallerKey.Replace("-",""));
 				}
 				else
 				{
-					m_objComparer.Order = SortOrder.Ascending;
+					Activation.Activated = false;
 				}
-			}
-			else
-			{
-				// Set the column number that is to be sorted; default to ascending.
-				m_objComparer.SortColumn = e.Column;
-				m_objComparer.Order = SortOrder.Ascending;
-			}
+				#endregion
 
-			// Perform the sort with these new sort options.
-			deviceListView.Sort();
-		}
+				tabControl1.Visible = false;
+				deviceListView.Visible = true;	
+				deviceTreeView.DeviceTreeAfterSelect += new EventHandler(deviceTreeView_DeviceTreeAfterSelect);
+				deviceTreeView.CleanupDevice += new CleanupDeviceHandler(deviceTreeView_CleanupDevice);
+				currentlySelectedDevice = null;
 
-		private void ShowWebPage(object sender, EventArgs e)
-		{
-		}
-
-		private void About_Click(object sender, EventArgs e)
-		{
-			FormAbout form = new FormAbout(Activation.DeviceInstallerID, Activation.Activated);
-			form.ShowDialog();
-		}
-
-		private void SelectAll_Click(object sender, EventArgs e)
-		{
-			for( int i = 0; i < deviceListView.Items.Count; i++ )
-			{
-				deviceListView.Items[i].Selected = true;
-			}
-			deviceListView.Focus();
-		}
-
-		private void SelectNone_Click(object sender, EventArgs e)
-		{
-			deviceListView.SelectedItems.Clear();
-			deviceListView.Focus();
-		}
-
-		private void ViewIcons_Click(object sender, EventArgs e)
-		{
-			deviceListView.View = View.LargeIcon;
-			detailsToolStripMenuItem.Checked = false;
-			iconsToolStripMenuItem.Checked = true;
-		}
-
-		private void ViewDetails_Click(object sender, EventArgs e)
-		{
-			deviceListView.View = View.Details;
-			detailsToolStripMenuItem.Checked = true;
-			iconsToolStripMenuItem.Checked = false;
-		}
-
-		private void HelpContents_Click(object sender, EventArgs e)
-		{
-			string basedir = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
-
-			try
-			{
-				System.Diagnostics.Process.Start(basedir + "DeviceInstaller Online Help.chm");
-			}
-			catch
-			{
-				MessageBox.Show(this, LtxResource.GetString("Message", "HelpFileNotFound"),
-					LtxResource.GetString("Caption", "HelpFileNotFound"));
-			}
-		}
-
-		private void ReleaseNotes_Click(object sender, EventArgs e)
-		{
-			string basedir = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
-			string path = basedir + "Release.txt";
-
-			try
-			{
-				System.Diagnostics.Process.Start(path);
-			}
-			catch
-			{
-				MessageBox.Show(this, LtxResource.GetString("Message", "ReleaseNotesNotFound"),
-					LtxResource.GetString("Caption", "ReleaseNotesNotFound"));
-			}
-		}
-
-		private void LoadFile(string path)
-		{
-			try
-			{
-				// Open device list
-				StreamReader fStream = new StreamReader(path);
-				DeviceImportCollection importItems = new DeviceImportCollection();
-		        importItems.DisplayWarnings = WarnImportDevices;
-
-			    string readLine;
-			    bool error = false;
-
-			    readLine = fStream.ReadLine();
-
-			    while (readLine != null) 
-			    {
-				    try
-				    {
-						string [] tokens = readLine.Split(',');
-					    string mac = tokens[1].Trim('\"');
-					    string ip = tokens[0].Trim('\"');
-					    string name = tokens[2].Trim('\"');
-
-					    DeviceImportItem item = new DeviceImportItem(mac, ip, name);
-					    importItems.Add(item);
-
-				    } 
-				    catch (Exception)
-				    {
-					    error = true;
+				// set the Help menu item "Contents" depending on whether the help chm exists or not.
+				contentsToolStripMenuItem.Visible = XToolResource.HelpSupported;
+				deviceListView.HideSelection = true;
+				
+				m_bMessageShown = false;
+				string appname = "Lormerio Devices";
+				// hide website menu item for now
+				lormerioSupportWebsiteToolStripMenuItem.Enabled = false;
+				lormerioSupportWebsiteToolStripMenuItem.Visible = false;
+				appname = EvletixResource.GetString(@"Title", "DeviceExplorer");
+				setNamesToolStripMenuItem.Visible= false;
+				foreach(Control ctrl in tabControl1.Controls)
+				{
+					if (ctrl.Equals(tabSetupRecords))
+					{
+						tabControl1.Controls.Remove(ctrl);
 						break;
-				    }
-		
-				    readLine = fStream.ReadLine();
-			    }
-			    fStream.Close();
-			
-				if(error)
+					}
+				}
+				deviceTreeView.RootNodeText = appname;
+
+				weHaveRed = false;
+				showRed = true;
+				assigning = false;
+
+				#region initialize Images array
 				{
-					MessageBox.Show(this, LtxResource.GetString("Message", "BadFileFormat"),
-						LtxResource.GetString("Caption", "BadFileFormat"));
+					string appPath = System.IO.Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, "Graphics") + System.IO.Path.DirectorySeparatorChar;
+					try{Icon = new Icon(appPath + @"mainicon.ico");}catch{}
+					try
+					{
+						imageListIcons.Images.Add(new Icon(appPath+@"device.ico"));
+						imageListIcons.Images.Add(new Icon(appPath+@"online.ico"));
+						imageListIcons.Images.Add(new Icon(appPath+@"offline.ico"));
+						imageListIcons.Images.Add(new Icon(appPath+@"lock.ico"));
+						imageListIcons.Images.Add(new Icon(appPath+@"wait.ico"));
+						imageListIcons.Images.Add(new Icon(appPath+@"offline.ico"));
+
+						imageListListLarge.Images.Add(new Icon(appPath+@"device.ico"));
+						imageListListLarge.Images.Add(new Icon(appPath+@"online.ico"));
+						imageListListLarge.Images.Add(new Icon(appPath+@"offline.ico"));
+						imageListListLarge.Images.Add(new Icon(appPath+@"lock.ico"));
+						imageListListLarge.Images.Add(new Icon(appPath+@"wait.ico"));
+						imageListListLarge.Images.Add(new Icon(appPath+@"offline.ico"));
+
+						// finally tell the list to use our new image list.
+						deviceListView.SmallImageList = imageListIcons;
+						deviceListView.LargeImageList = imageListListLarge;
+
+						m_iconArray = new Icon[13];
+						m_iconArray[0]=new Icon(appPath+@"search.ico");
+						m_iconArray[1]=new Icon(appPath+@"exclude.ico");
+						m_iconArray[2]=new Icon(appPath+@"assign.ico");
+						m_iconArray[3]=new Icon(appPath+@"getconf.ico");
+						m_iconArray[4]=new Icon(appPath+@"getconf.ico");
+						m_iconArray[5]=new Icon(appPath+@"ping.ico");
+						m_iconArray[6]=new Icon(appPath+@"upgrade.ico");
+						m_iconArray[7]=new Icon(appPath+@"telnet.ico");
+						m_iconArray[8]=new Icon(appPath+@"manage.ico");
+						m_iconArray[9]=new Icon(appPath+@"wait.ico");
+						m_iconArray[10]=new Icon(appPath+@"ok.ico");
+						m_iconArray[11]=new Icon(appPath+@"warning.ico");
+						m_iconArray[12]=new Icon(appPath+@"info.ico");
+
+						// Add status bar icons 
+						foreach (Icon newIcon in m_iconArray)
+						{
+							statusImageListIcons.Images.Add(newIcon);
+						}
+						statusStrip1.ImageList = statusImageListIcons;
+					}
+					catch (Exception f)
+					{
+						MessageBox.Show(this, string.Format(EvletixResource.GetString("Message", "Error"), f.Message), EvletixResource.GetString("Caption", "Error"));
+					}
+				}
+
+				printDocDeviceList.DocumentName = EvletixResource.GetString (@"Title", "DeviceInstaller");
+				deviceListView.ListViewItemSorter = m_objComparer = new ListViewColumnSorter();
+				m_appname = this.Text;
+				#endregion
+				//Create the worker thread.
+				m_worker = new TaskManager();
+				m_worker.Status += new StatusEventHandler(OnStatus);
+				m_worker.Progress += new ProgressEventHandler(OnProgress);
+				m_worker.Complete += new TaskEventHandler(OnComplete);
+				m_worker.Cancel += new CancelEventHandler(OnCancel);
+				//new add to refresh list if required
+				m_worker.Complete += new TaskEventHandler(m_worker_Complete);
+
+				m_finder = new Lormerio.Platforms.DeviceFinder(false);
+
+				#region
+				if(m_finder == null || m_finder.InterfaceList==null)
+				{
+					MessageBox.Show(this, EvletixResource.GetString("Message", "NoNetworkInterface"));
 				}
 				else
 				{
-					deviceTreeView.FilteredRefresh(importItems);
-				}
-			}
-			catch(Exception x) 
-			{
-				MessageBox.Show(this, x.Message, x.Source);
-			}
-		}
-
-		private void PrintListView(ListView listview, PrintPageEventArgs e)
-		{
-		    Font boldFont = new Font("Arial", 8, FontStyle.Bold);
-		    Font regularFont = new Font("Arial", 8, FontStyle.Regular);
-		    float left,x,y;
-		    int i,j;
-		    ListViewItem item;
-
-		    left = e.PageBounds.Left + 70;
-		    x = left;
-		    y = e.PageBounds.Top + 70;
-		
-		    //draw column headers.
-		    for(i = 0; i < listview.Columns.Count; i++)
-		    {
-			    e.Graphics.DrawString(listview.Columns[i].Text, boldFont, Brushes.Black, x, y);
-			    x += listview.Columns[i].Width;
-		    }
-		    y += 15; //move down for drawing row items.
-
-		    //draw row items.
-		    for(i = listViewItemNumber; i < listview.Items.Count; i++)
-		    {
-				listViewItemNumber++;
-			    x = left;
-			    item = listview.Items[i];
-			    for(j = 0; j < listview.Columns.Count; j++)
-			    {
-				    e.Graphics.DrawString(item.SubItems[j].Text, regularFont, Brushes.Black, x, y);
-				    x += listview.Columns[j].Width;
-			    }
-			    y += 12; //move down for drawing row items.
-
-				//if passed the bottom of the page, print more
-				if (y > (e.PageBounds.Bottom - 70))
-				{
-					e.HasMorePages = true;
-					return;
-				}
-		    }
-			listViewItemNumber = 0;
-		}
-
-		private void printDocDeviceList_PrintPage(Object sender, System.Drawing.Printing.PrintPageEventArgs e)
-		{
-	        //the print area of the printout page should be inside
-	        //the page margins.
-	        Rectangle printArea = new Rectangle(
-		        e.PageBounds.Left + 50,
-		        e.PageBounds.Top + 50,
-		        e.PageBounds.Width - 100,
-		        e.PageBounds.Height - 100);
-    		
-	        try
-	        {
-		        Pen pen1 = new Pen(Color.Black);
-		        e.Graphics.DrawRectangle(pen1, printArea);
-
-				PrintListView(deviceListView, e);
-	        }
-	        catch(Exception x)
-	        {
-		        MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), x.Message),  
-			        LtxResource.GetString("Caption", "Error"));
-	        }
-		}
-
-		private void FilePrint_Click(object sender, EventArgs e)
-		{
-			if (deviceListView.Visible == true)
-			{
-				if(deviceListView.Items.Count == 0)
-				{
-					MessageBox.Show(this, LtxResource.GetString("Message", "PrintError"),
-						LtxResource.GetString("Caption", "PrintError"));
-					return;
-				}
-
-				try
-				{
-					DialogResult result = printDialogDeviceList.ShowDialog(this);
-					if (result != DialogResult.OK)
+					try
 					{
-						return;
-					}
-
-					listViewItemNumber = 0;
-					printDocDeviceList.Print();
-				}
-				catch(Exception x)
-				{
-					MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), x.Message),
-						LtxResource.GetString("Caption", "Error"));
-				}
-			}
-			else if (tabControl1.Visible == true)
-			{
-				switch(tabControl1.SelectedIndex)
-				{
-					case 0:
-						try
+						bool IPisAutoAssigned=false;
+						if(m_finder.InterfaceList.Length > 1)
 						{
-							DialogResult result = printDialogDetails.ShowDialog(this);
-							if (result != DialogResult.OK)
+							if(m_NetworkIfaceList.Count == 0)
 							{
-								return;
+								DialogResult dr = MessageBox.Show(this, EvletixResource.GetString("Message", "MultiAdapters"), 
+																						EvletixResource.GetString("Caption", "MultiAdapters"), 
+																						MessageBoxButtons.YesNo);
+								if(dr == DialogResult.Yes)
+								{
+									this.Options_Click(null, null);
+								}
+								else
+								{
+									m_NetworkIfaceList.Add(m_finder.InterfaceList[0].Description);
+								}
 							}
+						}
+						else if(m_NetworkIfaceList.Count == 0 && m_finder.InterfaceList.Length == 1)
+						{
+							m_NetworkIfaceList.Add(m_finder.InterfaceList[0].Description);
+						}
 
-							listViewItemNumber = 0;
-							printDocDetails.Print();
-						}
-						catch(Exception x)
+						if(m_NetworkIfaceList.Count > 0 && m_finder.InterfaceList.Length > 0)
 						{
-							MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), x.Message),
-								LtxResource.GetString("Caption", "Error"));
-						}
-						break;
-					case 1:
-						break;
-					case 2:
-						try
-						{
-							DialogResult result = printDialogTelnet.ShowDialog(this);
-							if (result != DialogResult.OK)
+							string strToMatch = (string)m_NetworkIfaceList[0];
+							string[] arry=strToMatch.Split('(');
+							if(arry.Length > 0)
 							{
-								return;
+								strToMatch = arry[0].Trim();
 							}
-
-							telnetLineNumber = 0;
-							printDocTelnet.Print();
+							int i=0;
+							for(; i<m_finder.InterfaceList.Length; i++)
+							{
+								string strToTest = m_finder.InterfaceList[i].Description;
+								string[] arry2=strToTest.Split('(');
+								if(arry2.Length > 0)
+								{
+									strToTest = arry2[0].Trim();
+								}
+								if(strToMatch == strToTest)
+								{
+									if(m_finder.InterfaceList[i].Address.GetAddressBytes()[0] != 169)
+									{
+										break;
+									}
+									else
+									{
+										IPisAutoAssigned = true;
+										break;
+									}
+								}
+							}
+							if(i == m_finder.InterfaceList.Length)
+							{
+								m_NetworkIfaceList.Clear();
+								m_NetworkIfaceList.Add(m_finder.InterfaceList[0].Description);
+								if(m_finder.InterfaceList[0].Address.GetAddressBytes()[0] == 169)
+								{
+									IPisAutoAssigned = true;
+								}
+							}
 						}
-						catch(Exception x)
+
+
+						if(m_finder.NetworkInterface != null && m_finder.NetworkInterface.Address != null)
 						{
-							MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), x.Message),
-								LtxResource.GetString("Caption", "Error"));
+							if(IPisAutoAssigned)
+							{
+								if(!XToolResource.HelpSupported)
+								{
+									MessageBox.Show(this, EvletixResource.GetString("Message", "Auto-IP-NoHelp"), EvletixResource.GetString("Caption", "Auto-IP"));
+								}
+								else
+								{
+									DialogResult dr = MessageBox.Show(this, EvletixResource.GetString("Message", "Auto-IP"), EvletixResource.GetString("Caption", "Auto-IP"), MessageBoxButtons.YesNo, MessageBoxIcon.Question,MessageBoxDefaultButton.Button2);
+									if(dr == DialogResult.Yes)
+									{
+										string file = @"Tutorial.htm";	//help filename goes here
+										string appDir = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
+										try
+										{
+											System.Diagnostics.Process.Start("hh.exe " , appDir + @"DeviceInstaller Online Help.chm::/"+file);
+										}
+										catch
+										{
+											MessageBox.Show(this, EvletixResource.GetString("Message", "HelpFileNotFound"), EvletixResource.GetString("Caption", "HelpFileNotFound"));
+										}
+									}
+								}
+							}
 						}
-						break;
-					default:
-						break;
-				}
-				return;
-			}
-		}
-
-		private void PrintPreview_Click(object sender, EventArgs e)
-		{
-			if (deviceListView.Visible == true)
-			{
-				try
-				{
-					listViewItemNumber = 0;
-					printPreviewDeviceList.Document = new BugFixPrintDocument();
-					printPreviewDeviceList.Document.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printDocDeviceList_PrintPage);
-					printPreviewDeviceList.ShowDialog(this);
-				}
-				catch(Exception x)
-				{
-					MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), x.Message),
-						LtxResource.GetString("Caption", "Error"));
-				}
-			}
-			else if (tabControl1.Visible == true)
-			{
-				switch(tabControl1.SelectedIndex)
-				{
-					case 0:
-						try
-						{
-							listViewItemNumber = 0;
-							printPreviewDetails.Document = new BugFixPrintDocument();
-							printPreviewDetails.Document.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printDocDetails_PrintPage);
-							printPreviewDetails.ShowDialog(this);
-						}
-						catch(Exception x)
-						{
-							MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), x.Message),
-								LtxResource.GetString("Caption", "Error"));
-						}
-						break;
-					case 1:
-						break;
-					case 2:
-						try
-						{
-							telnetLineNumber = 0;
-							printPreviewTelnet.Document = new BugFixPrintDocument();
-							printPreviewTelnet.Document.PrintPage += new System.Drawing.Printing.PrintPageEventHandler(this.printDocTelnet_PrintPage);
-							printPreviewTelnet.ShowDialog(this);
-						}
-						catch(Exception x)
-						{
-							MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), x.Message),
-								LtxResource.GetString("Caption", "Error"));
-						}
-						break;
-					default:
-						break;
-				}
-				return;
-			}
-		}
-			
-
-		private void FileNew_Click(object sender, EventArgs e)
-		{
-			m_cancelAllPings = true;
-
-			if(m_worker.Busy)
-			{
-				processBusyWarning();
-				return;
-			}
-			
-			tabControl1.Visible = false;
-			tabControl1.SelectedIndex = 0;
-			deviceListView.Visible = true;
-			currentlySelectedDevice = null;
-			m_filepath = null;
-			deviceListView.Items.Clear();
-			deviceTreeView.DeviceTree.SelectedNode = null;
-			deviceTreeView.DeleteDeviceNode(deviceTreeView.DeviceTree.Nodes, "");
-
-			processToolBarAndMenu(0, null, false);
-
-			UpdateWindowTitle();
-		}
-
-		private void FileSaveAs_Click(object sender, EventArgs e)
-		{
-			DialogResult result = saveFileDialogSaveAs.ShowDialog(this);
-
-			if (result != DialogResult.OK)
-			{
-				return;
-			}
-
-			m_filepath = saveFileDialogSaveAs.FileName;
-
-			UpdateWindowTitle();
-
-			FileSave_Click(sender, e);
-		}
-
-		private void FileSave_Click(object sender, EventArgs e)
-		{
-			if(deviceListView.Items.Count == 0)
-			{
-				MessageBox.Show(this, LtxResource.GetString("Message", "NoDevicesToSave"),
-					LtxResource.GetString("Caption", "NoDevicesToSave"));
-
-				return;
-			}
-			
-			if(m_filepath == null)
-			{
-				FileSaveAs_Click(sender, e);
-				return;
-			}
-
-			try
-			{
-				// Open device list
-				StreamWriter fStream = new StreamWriter(m_filepath, false); //overwrite file
-				IEnumerator myEnumerator = deviceListView.Items.GetEnumerator();
-				while ( myEnumerator.MoveNext() )
-				{
-					ListViewItem temp;
-					temp = (ListViewItem) myEnumerator.Current;
-					Device dvc = (Device) temp.Tag;
-					string platformID = "";
-
-					if(dvc.FirmwareType != null)
-						platformID = dvc.FirmwareType.ID;
-
-					fStream.WriteLine("\"{0}\",\"{1}\",\"{2}\",\"{3}\",\"{4}\",\"{5}\",\"{6}\",\"{7}\"", 
-						dvc.Address, dvc.HardwareAddress, dvc.m_name, 
-						dvc.m_group, dvc.FirmwareVersion, platformID, "", dvc.m_comment);
-				} 
-				fStream.Flush();
-				fStream.Close();
-			}
-			catch(Exception ex) 
-			{
-				MessageBox.Show(this, ex.Message);
-				m_filepath = null;
-				UpdateWindowTitle();
-			}
-		}
-
-		private void FileOpen_Click(object sender, EventArgs e)
-		{
-			DialogResult result = openFileDialogOpen.ShowDialog(this);
-
-			if (result != DialogResult.OK)
-			{
-				return;
-			}
-
-			FileNew_Click(sender, e);
-
-			LoadFile(openFileDialogOpen.FileName);
-
-			m_filepath = openFileDialogOpen.FileName;
-
-			UpdateWindowTitle();
-		}
-
-		private void UpdateWindowTitle()
-		{
-			if(m_filepath != null)
-			{
-				this.Text = Path.GetFileName(m_filepath)+ " - ";
-				this.Text += m_appname;
-			}
-			else
-			{
-				this.Text = m_appname;
-			}
-		}
-		
-		private void menuItemRefresh_Click(object sender, System.EventArgs e)
-		{
-		}
-
-		private bool IsGordianSetTask(TaskSetConfig taskSet)
-		{
-			if(typeof(TaskSetGordianAuthenticate).IsInstanceOfType(taskSet) ||
-				typeof(TaskSetGordianWaitForReboot).IsInstanceOfType(taskSet) ||
-				typeof(TaskSetGordianUpgradeFirmware).IsInstanceOfType(taskSet) ||
-				typeof(TaskSetWaitForNewBoot).IsInstanceOfType(taskSet))
-				return true;
-			else
-				return false;
-		}
-		
-		public void OnStatus(Object obj, StatusEventArgs e)
-		{
-			try
-			{
-				if (e != null)
-				{
-					tsStatusText.Text = e.Status;
-					tsStatusText.Image = statusStrip1.ImageList.Images[e.IconIndex];
-					tsProgress.Style = e.ProgressStyle;
-					if(e.ShowProgress)
-					{
-						tsProgress.Visible = true;
 					}
-					else
+					catch(Exception ee)
 					{
-						tsProgress.Visible = false;
-						tsProgress.ProgressBar.Value = 0;
+						throw ee;
 					}
+					finally
+					{
+						if(m_finder != null)
+						{
+							m_finder.ReleaseSockets();
+							m_finder = null;
+						}
+					}
+				}
+				#endregion
+
+				this.Text = GetAppName() + @" " + GetVersion();
+
+				Products.GetIcon(this, XToolResource.PibInformation);
+				m_cancelAllPings = false;
+				
+				// add this form to the Mediator.
+				Mediator.Add("FormMain", this);
+				// Create a mutex now.
+				m_pingThreadMutex = new Mutex(false, "PingThreadMutex");
+
+				m_frmRecover = new FormRecover(XToolResource.Products.FirmwareTypes, true);
+
+				if (XToolResource.PibInformation.AllowDiBrowse)
+				{
+					this.productInformationBaseToolStripMenuItem.Visible = true;
 				}
 				else
 				{
-					if(m_tempRedDevice)
-					{
-						m_tempRedDevice = false;
-					}
-					else
-					{
-						// look at m_forceBusy - if this is set, don't switch to Ready message
-						if(! m_forceBusy)
-						{
-							tsStatusText.Text = LtxResource.GetString("Status", "Ready");
-							tsStatusText.Image = statusStrip1.ImageList.Images[(int) StatusEventArgs.TaskImages.Done];
-							tsProgress.Visible = false;
-							tsProgress.ProgressBar.Value = 0;
-						}
-					}
+					productInformationBaseToolStripMenuItem.Visible = false;
 				}
-				statusStrip1.Refresh();
-
-				XToolResource.WriteToLogFile("Status: " + tsStatusText.Text, false);
 			}
-			catch
+			catch (Exception ex)
 			{
+				ShowException(ex);
 			}
+			#endregion
 		}
-
-
-		private void OnProgress(Object obj, ProgressEventArgs e)
+		private void deviceTreeView_DeviceExplorerSearch(object sender, EventArgs e, bool overrideBusy)
 		{
-			try
-			{
-				tsProgress.ProgressBar.Maximum = e.Max;
-				tsProgress.ProgressBar.Value = e.Step;
-				tsProgress.Visible = true;
-				tsProgress.ProgressBar.Update();
-			}
-			catch
-			{
-			}
+			this.Search(sender, e, overrideBusy);
 		}
+		void deviceTreeView_DeviceExplorerFindComplete(Lormerio.Platforms.DeviceFinder devFinder, Lormerio.Platforms.DeviceFinder expFinder)
+		{
+			StopProgressMarquee();
+			m_forceBusy = false;
+			Busy(false);
+			this.OnStatus(this, null);
+		}
+#endregion
+
+		#region Dispose
+		protected override void Dispose( bool disposing )
+		{
+			base.Dispose( disposing );
+		}
+		#endregion
 	}
 }
