@@ -176,7 +176,7 @@ namespace DeviceInstaller
 		public static string GetAppName()
 		{
 			string title = "";
-			title += EvletixResource.GetString("Title", "DeviceInstaller");
+			title += LtxResource.GetString("Title", "DeviceInstaller");
 			
 			if( XToolResource.PibInformation.ExtraTitle.Length != 0 )
 				title = XToolResource.PibInformation.ExtraTitle + " " + title;
@@ -290,12 +290,12 @@ namespace DeviceInstaller
 					device.Address = device.IPAddress;
 				}
 
-				OnStatus(this, new StatusEventArgs(string.Format(EvletixResource.GetString("Status", "SearchingDevice"), hwaddr), 0, true, ProgressBarStyle.Continuous));
+				OnStatus(this, new StatusEventArgs(string.Format(LtxResource.GetString("Status", "SearchingDevice"), hwaddr), 0, true, ProgressBarStyle.Continuous));
 				while (device.m_pingCount < pingMax)
 				{
 					if (m_cancelAllPings)
 					{
-						OnStatus(this, new StatusEventArgs(EvletixResource.GetString("Status", "CancellingSearch"), 12, false, ProgressBarStyle.Continuous));
+						OnStatus(this, new StatusEventArgs(LtxResource.GetString("Status", "CancellingSearch"), 12, false, ProgressBarStyle.Continuous));
 						XToolResource.WriteToLogFile("Ping Thread: Search has been cancelled.", false);					
 						break;
 					}
@@ -307,7 +307,7 @@ namespace DeviceInstaller
 					                            
 					if (m_cancelAllPings)
 					{
-						OnStatus(this, new StatusEventArgs(EvletixResource.GetString("Status", "CancellingSearch"), 12, false, ProgressBarStyle.Continuous));
+						OnStatus(this, new StatusEventArgs(LtxResource.GetString("Status", "CancellingSearch"), 12, false, ProgressBarStyle.Continuous));
 						XToolResource.WriteToLogFile("Ping Thread: Search has been cancelled.", false);
 						break;
 					}
@@ -355,8 +355,8 @@ namespace DeviceInstaller
 							device.OnlineStatus = OnlineStatus.Online;
 						}
 
-						OnStatus(this, new StatusEventArgs(string.Format(EvletixResource.GetString("Status", "DeviceFound"), hwaddr), 12, false, ProgressBarStyle.Continuous));
-						XToolResource.WriteToLogFile(string.Format("Ping Thread" + EvletixResource.GetString("Status", "DeviceFound"), hwaddr), false);
+						OnStatus(this, new StatusEventArgs(string.Format(LtxResource.GetString("Status", "DeviceFound"), hwaddr), 12, false, ProgressBarStyle.Continuous));
+						XToolResource.WriteToLogFile(string.Format("Ping Thread" + LtxResource.GetString("Status", "DeviceFound"), hwaddr), false);
 
 						UpdateToolAndMenu(device, true, true);
 						UpdateDevice(device, false);
@@ -378,8 +378,8 @@ namespace DeviceInstaller
 
 				if (device.m_pingCount >= pingMax)
 				{
-					OnStatus(this, new StatusEventArgs(string.Format(EvletixResource.GetString("Status", "DeviceNotFound"), hwaddr), 11, false, ProgressBarStyle.Continuous));
-					XToolResource.WriteToLogFile(string.Format("Ping Thread" + EvletixResource.GetString("Status", "DeviceNotFound"), hwaddr), false);
+					OnStatus(this, new StatusEventArgs(string.Format(LtxResource.GetString("Status", "DeviceNotFound"), hwaddr), 11, false, ProgressBarStyle.Continuous));
+					XToolResource.WriteToLogFile(string.Format("Ping Thread" + LtxResource.GetString("Status", "DeviceNotFound"), hwaddr), false);
 					device.OnlineStatus = OnlineStatus.Offline;
 				}
 			}
@@ -598,7 +598,7 @@ namespace DeviceInstaller
 				if ((device.OnlineStatus == OnlineStatus.Online) || (device.OnlineStatus == OnlineStatus.Unverified))
 				{
 					byte[] bAddr;
-					OnStatus(this, new StatusEventArgs(EvletixResource.GetString("Task", "GetConfig"), 3, false, ProgressBarStyle.Continuous));
+					OnStatus(this, new StatusEventArgs(LtxResource.GetString("Task", "GetConfig"), 3, false, ProgressBarStyle.Continuous));
 					try
 					{
 						bAddr = device.IPAddress.GetAddressBytes();
@@ -616,7 +616,7 @@ namespace DeviceInstaller
 					{
 						if (device.OnlineStatus == OnlineStatus.Online)
 						{
-							MessageBox.Show(this, exce.Message + EvletixResource.GetString("Message", "CheckNetConnection"), exce.Source);
+							MessageBox.Show(this, exce.Message + LtxResource.GetString("Message", "CheckNetConnection"), exce.Source);
 						}
 					}
 					OnStatus(this, null);
@@ -834,7 +834,7 @@ namespace DeviceInstaller
 			str[2] = device.m_group;
 			str[3] = device.Address.ToString();
 			str[4] = device.HardwareAddress;
-			str[5] = (string)EvletixResource.GetString("OnlineStatus", device.OnlineStatus.ToString());
+			str[5] = (string)LtxResource.GetString("OnlineStatus", device.OnlineStatus.ToString());
 
 			for (int i = 0; i < 6; i++)
 			{
@@ -935,7 +935,7 @@ namespace DeviceInstaller
 			processToolBarAndMenu(0, null, false);
 
             StartProgressMarquee(
-				new StatusEventArgs(EvletixResource.GetString("Status", "SearchingAll"), 0, true, ProgressBarStyle.Continuous)
+				new StatusEventArgs(LtxResource.GetString("Status", "SearchingAll"), 0, true, ProgressBarStyle.Continuous)
 				);
 			deviceTreeView.Refresh();
 			
@@ -954,7 +954,7 @@ namespace DeviceInstaller
 				}
 				UpdateDevice(device, false);
 			}
-			m_worker.AddTask(new TaskGroup(EvletixResource.GetString("Task", "GetConfig"), tg));
+			m_worker.AddTask(new TaskGroup(LtxResource.GetString("Task", "GetConfig"), tg));
 		}
 	}
 }

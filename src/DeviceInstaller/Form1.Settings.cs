@@ -796,8 +796,8 @@ namespace DeviceInstaller
             }
             catch (Exception x)
             {
-                MessageBox.Show(this, string.Format(EvletixResource.GetString("Message", "Error"), x.Message),
-                    EvletixResource.GetString("Caption", "Error"));
+                MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), x.Message),
+                    LtxResource.GetString("Caption", "Error"));
             }
         }
 
@@ -812,8 +812,8 @@ namespace DeviceInstaller
             }
             catch (Exception x)
             {
-                MessageBox.Show(this, string.Format(EvletixResource.GetString("Message", "Error"), x.Message),
-                    EvletixResource.GetString("Caption", "Error"));
+                MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), x.Message),
+                    LtxResource.GetString("Caption", "Error"));
             }
         }
 
@@ -839,7 +839,7 @@ namespace DeviceInstaller
 
                     if (editKey == "Name" && !currentDevice.CanChangeName)
                     {
-                        MessageBox.Show(this, EvletixResource.GetString("Message", "NameNoChange"), "");
+                        MessageBox.Show(this, LtxResource.GetString("Message", "NameNoChange"), "");
                         return;
                     }
                     Rectangle rect = listViewDetails.SelectedItems[0].Bounds;
@@ -913,25 +913,25 @@ namespace DeviceInstaller
                     }
                     else
                     {
-                        string s = string.Format(EvletixResource.GetString("Message", "NotePadNotFound"), LogFileViewer);
-                        MessageBox.Show(this, s, EvletixResource.GetString("Caption", "NotePadNotFound"));
+                        string s = string.Format(LtxResource.GetString("Message", "NotePadNotFound"), LogFileViewer);
+                        MessageBox.Show(this, s, LtxResource.GetString("Caption", "NotePadNotFound"));
                     }
                 }
                 else
                 {
-                    MessageBox.Show(this, EvletixResource.GetString("Message", "LogFileNotFound"),
-                        EvletixResource.GetString("Caption", "LogFileNotFound"));
+                    MessageBox.Show(this, LtxResource.GetString("Message", "LogFileNotFound"),
+                        LtxResource.GetString("Caption", "LogFileNotFound"));
                 }
             }
             catch (System.ComponentModel.Win32Exception)
             {
-                string s = string.Format(EvletixResource.GetString("Message", "NotePadNotFound"), LogFileViewer);
-                MessageBox.Show(this, s, EvletixResource.GetString("Caption", "NotePadNotFound"));
+                string s = string.Format(LtxResource.GetString("Message", "NotePadNotFound"), LogFileViewer);
+                MessageBox.Show(this, s, LtxResource.GetString("Caption", "NotePadNotFound"));
             }
             catch (Exception x)
             {
-                MessageBox.Show(this, string.Format(EvletixResource.GetString("Message", "Error"), x.Message),
-                    EvletixResource.GetString("Caption", "Error"));
+                MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), x.Message),
+                    LtxResource.GetString("Caption", "Error"));
             }
         }
     }

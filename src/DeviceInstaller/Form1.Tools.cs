@@ -25,7 +25,7 @@ namespace DeviceInstaller
                 MessageBox.Show
                 (
                     this,
-                    string.Format(EvletixResource.GetString("Message", "SelectADevice"), LogFileViewer)
+                    string.Format(LtxResource.GetString("Message", "SelectADevice"), LogFileViewer)
                 );
                 return;
             }
@@ -92,7 +92,7 @@ namespace DeviceInstaller
                     MessageBox.Show
                     (
                         this,
-                        EvletixResource.GetString("Error", "SavingSetupRecords")
+                        LtxResource.GetString("Error", "SavingSetupRecords")
                     );
                 }
             }
@@ -119,8 +119,8 @@ namespace DeviceInstaller
                 MessageBox.Show
                 (
                     this,
-                    string.Format(EvletixResource.GetString("Message", "Error"), ex.Message),
-                    EvletixResource.GetString("Caption", "Error")
+                    string.Format(LtxResource.GetString("Message", "Error"), ex.Message),
+                    LtxResource.GetString("Caption", "Error")
                 );
             }
         }
@@ -164,8 +164,8 @@ namespace DeviceInstaller
                     );
 
                     DialogResult result = MessageBox.Show(this,
-                        EvletixResource.GetString("Message", "ProductInfoBaseChange"),
-                        EvletixResource.GetString("Caption", "ProductInfoBaseChange"),
+                        LtxResource.GetString("Message", "ProductInfoBaseChange"),
+                        LtxResource.GetString("Caption", "ProductInfoBaseChange"),
                         MessageBoxButtons.YesNo
                     );
                     if (result == DialogResult.Yes)
@@ -176,7 +176,7 @@ namespace DeviceInstaller
             }
             catch (Exception ex)
             {
-                MessageBox.Show(this, string.Format(EvletixResource.GetString("Message", "Error"), ex.Message), EvletixResource.GetString("Caption", "Error"));
+                MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), ex.Message), LtxResource.GetString("Caption", "Error"));
             }
         }
 
@@ -192,8 +192,8 @@ namespace DeviceInstaller
                 MessageBox.Show
                 (
                     this,
-                    string.Format(EvletixResource.GetString("Message", "ErrorDataDir"), ex.Message),
-                    EvletixResource.GetString("Caption", "Error")
+                    string.Format(LtxResource.GetString("Message", "ErrorDataDir"), ex.Message),
+                    LtxResource.GetString("Caption", "Error")
                 );
             }
         }
@@ -218,7 +218,7 @@ namespace DeviceInstaller
             }
             catch (Exception ex)
             {
-                MessageBox.Show(this, string.Format(EvletixResource.GetString("Message", "Error"), ex.Message), EvletixResource.GetString("Caption", "Error"));
+                MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), ex.Message), LtxResource.GetString("Caption", "Error"));
             }
         }
 

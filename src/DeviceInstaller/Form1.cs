@@ -199,8 +199,7 @@ namespace DeviceInstaller
 				}
 				XToolResource.Culture = Thread.CurrentThread.CurrentUICulture;
 				// load appropriate resource
-				XToolResource.ResourceManager = new System.Resources.ResourceManager("DeviceInstaller.Lang", Assembly.GetExecutingAssembly());
-				EvletixResource.ResourceManager = new System.Resources.ResourceManager("DeviceInstaller.Lang", Assembly.GetExecutingAssembly());
+				LtxResource.ResourceManager = new System.Resources.ResourceManager("DeviceInstaller.Lang", Assembly.GetExecutingAssembly());
 				// Make sure device to be refreshed after task completed if reset was applied to current device
 				Util.m_taskDevice = null;
 				// Set the Find thread object to null if we are no longer pinging it.
@@ -290,7 +289,7 @@ namespace DeviceInstaller
 				// hide website menu item for now
 				lormerioSupportWebsiteToolStripMenuItem.Enabled = false;
 				lormerioSupportWebsiteToolStripMenuItem.Visible = false;
-				appname = EvletixResource.GetString(@"Title", "DeviceExplorer");
+				appname = LtxResource.GetString(@"Title", "DeviceExplorer");
 				setNamesToolStripMenuItem.Visible= false;
 				foreach(Control ctrl in tabControl1.Controls)
 				{
@@ -354,11 +353,11 @@ namespace DeviceInstaller
 					}
 					catch (Exception f)
 					{
-						MessageBox.Show(this, string.Format(EvletixResource.GetString("Message", "Error"), f.Message), EvletixResource.GetString("Caption", "Error"));
+						MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), f.Message), LtxResource.GetString("Caption", "Error"));
 					}
 				}
 
-				printDocDeviceList.DocumentName = EvletixResource.GetString (@"Title", "DeviceInstaller");
+				printDocDeviceList.DocumentName = LtxResource.GetString (@"Title", "DeviceInstaller");
 				deviceListView.ListViewItemSorter = m_objComparer = new ListViewColumnSorter();
 				m_appname = this.Text;
 				#endregion
@@ -376,7 +375,7 @@ namespace DeviceInstaller
 				#region
 				if(m_finder == null || m_finder.InterfaceList==null)
 				{
-					MessageBox.Show(this, EvletixResource.GetString("Message", "NoNetworkInterface"));
+					MessageBox.Show(this, LtxResource.GetString("Message", "NoNetworkInterface"));
 				}
 				else
 				{
@@ -387,8 +386,8 @@ namespace DeviceInstaller
 						{
 							if(m_NetworkIfaceList.Count == 0)
 							{
-								DialogResult dr = MessageBox.Show(this, EvletixResource.GetString("Message", "MultiAdapters"), 
-																						EvletixResource.GetString("Caption", "MultiAdapters"), 
+								DialogResult dr = MessageBox.Show(this, LtxResource.GetString("Message", "MultiAdapters"), 
+																						LtxResource.GetString("Caption", "MultiAdapters"), 
 																						MessageBoxButtons.YesNo);
 								if(dr == DialogResult.Yes)
 								{
@@ -453,11 +452,11 @@ namespace DeviceInstaller
 							{
 								if(!XToolResource.HelpSupported)
 								{
-									MessageBox.Show(this, EvletixResource.GetString("Message", "Auto-IP-NoHelp"), EvletixResource.GetString("Caption", "Auto-IP"));
+									MessageBox.Show(this, LtxResource.GetString("Message", "Auto-IP-NoHelp"), LtxResource.GetString("Caption", "Auto-IP"));
 								}
 								else
 								{
-									DialogResult dr = MessageBox.Show(this, EvletixResource.GetString("Message", "Auto-IP"), EvletixResource.GetString("Caption", "Auto-IP"), MessageBoxButtons.YesNo, MessageBoxIcon.Question,MessageBoxDefaultButton.Button2);
+									DialogResult dr = MessageBox.Show(this, LtxResource.GetString("Message", "Auto-IP"), LtxResource.GetString("Caption", "Auto-IP"), MessageBoxButtons.YesNo, MessageBoxIcon.Question,MessageBoxDefaultButton.Button2);
 									if(dr == DialogResult.Yes)
 									{
 										string file = @"Tutorial.htm";	//help filename goes here
@@ -468,7 +467,7 @@ namespace DeviceInstaller
 										}
 										catch
 										{
-											MessageBox.Show(this, EvletixResource.GetString("Message", "HelpFileNotFound"), EvletixResource.GetString("Caption", "HelpFileNotFound"));
+											MessageBox.Show(this, LtxResource.GetString("Message", "HelpFileNotFound"), LtxResource.GetString("Caption", "HelpFileNotFound"));
 										}
 									}
 								}

@@ -44,7 +44,7 @@ namespace DeviceInstaller
 			this.buttonOK.Name = "buttonOK";
 			this.buttonOK.Size = new Size(75, 23);
 			this.buttonOK.TabIndex = 0;
-			this.buttonOK.Text = EvletixResource.GetString("Button", "OK");
+			this.buttonOK.Text = LtxResource.GetString("Button", "OK");
 			this.AcceptButton = this.buttonOK;
 			this.CancelButton = this.buttonOK;
 			this.ClientSize = new Size(324, 130);

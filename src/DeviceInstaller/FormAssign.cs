@@ -845,12 +845,12 @@ namespace DeviceInstaller
 								
 			if ( m_nStep == 4 )
 			{
-				buttonNext.Text = Lormerio.Common.EvletixResource.GetString("Button", "Finish");
+				buttonNext.Text = Lormerio.Common.LtxResource.GetString("Button", "Finish");
 				buttonNext.Enabled = false;
 			}
 			else
 			{
-				buttonNext.Text = Lormerio.Common.EvletixResource.GetString("Button", "Next");
+				buttonNext.Text = Lormerio.Common.LtxResource.GetString("Button", "Next");
 				buttonNext.Enabled = true;
 			}
 
@@ -915,7 +915,7 @@ namespace DeviceInstaller
 					m_finder = new DeviceFinder( true );
 					if (m_finder == null || m_finder.InterfaceList.Length == 0)
 					{
-						MessageBox.Show(this, Lormerio.Common.EvletixResource.GetString("Message","NoNetwork"),Lormerio.Common.EvletixResource.GetString("Caption","NoNetwork"));
+						MessageBox.Show(this, Lormerio.Common.LtxResource.GetString("Message","NoNetwork"),Lormerio.Common.LtxResource.GetString("Caption","NoNetwork"));
 						Cursor = Cursors.Default;
 						return;
 					}
@@ -950,7 +950,7 @@ namespace DeviceInstaller
 
 					if ( m_device == null )
 					{
-						MessageBox.Show( this, Lormerio.Common.EvletixResource.GetString("Message","AssignNoDevice") );
+						MessageBox.Show( this, Lormerio.Common.LtxResource.GetString("Message","AssignNoDevice") );
 						this.Cursor = Cursors.Default;
 						return;
 					}
@@ -962,7 +962,7 @@ namespace DeviceInstaller
 						}
 						catch(Exception x)
 						{
-							MessageBox.Show( this, x.Message + Lormerio.Common.EvletixResource.GetString("Message","CheckNetConnection"), x.Source );
+							MessageBox.Show( this, x.Message + Lormerio.Common.LtxResource.GetString("Message","CheckNetConnection"), x.Source );
 							this.Cursor = Cursors.Default;
 							return;
 						}
@@ -983,7 +983,7 @@ namespace DeviceInstaller
 
 						if (m_finder == null || m_finder.InterfaceList.Length == 0)
 						{
-							MessageBox.Show(this, Lormerio.Common.EvletixResource.GetString("Message","NoNetwork"),Lormerio.Common.EvletixResource.GetString("Caption","NoNetwork"));
+							MessageBox.Show(this, Lormerio.Common.LtxResource.GetString("Message","NoNetwork"),Lormerio.Common.LtxResource.GetString("Caption","NoNetwork"));
 							Cursor = Cursors.Default;
 							return;
 						}
@@ -1019,20 +1019,20 @@ namespace DeviceInstaller
 						byte[] a = ipDevice.GetAddressBytes();
 						if((a[0]>255 || a[0]<0) || (a[1]>255 || a[1]<0) || (a[2]>255 || a[2]<0) || (a[3]>255 || a[3]<0))
 						{
-							MessageBox.Show( this,Lormerio.Common.EvletixResource.GetString("Message","InvalidAddress"),Lormerio.Common.EvletixResource.GetString("Caption","BusyWarning"));
+							MessageBox.Show( this,Lormerio.Common.LtxResource.GetString("Message","InvalidAddress"),Lormerio.Common.LtxResource.GetString("Caption","BusyWarning"));
 							this.Cursor = Cursors.Default;
 							return;
 						}
                         // Check for 0 in the fourth octet, not just 255.
                         if (a[3] == 255 || a[3] == 0)
                         {
-                            MessageBox.Show(this, Lormerio.Common.EvletixResource.GetString("Message", "No_0or255"), Lormerio.Common.EvletixResource.GetString("Caption", "BusyWarning"));
+                            MessageBox.Show(this, Lormerio.Common.LtxResource.GetString("Message", "No_0or255"), Lormerio.Common.LtxResource.GetString("Caption", "BusyWarning"));
                             this.Cursor = Cursors.Default;
                             return;
                         }
                         if (a[0] == 0)
                         {
-                            MessageBox.Show(this, Lormerio.Common.EvletixResource.GetString("Message", "InvalidAddress"), Lormerio.Common.EvletixResource.GetString("Caption", "BusyWarning"));
+                            MessageBox.Show(this, Lormerio.Common.LtxResource.GetString("Message", "InvalidAddress"), Lormerio.Common.LtxResource.GetString("Caption", "BusyWarning"));
                             this.Cursor = Cursors.Default;
                             return;
                         }
@@ -1048,17 +1048,17 @@ namespace DeviceInstaller
 							if (m_finder.NetworkInterface != null && m_finder.NetworkInterface.Address != null &&
 								m_finder.NetworkInterface.Address.GetAddressBytes()[0] == 169)
 							{
-								msg = "\n" + Lormerio.Common.EvletixResource.GetString("Message","AssignAutoIP");
+								msg = "\n" + Lormerio.Common.LtxResource.GetString("Message","AssignAutoIP");
 							}
 
 							msg += "\n\n";
-							msg = Lormerio.Common.EvletixResource.GetString("Message","AssignNotSubnet") + msg;
-							msg = msg + String.Format( Lormerio.Common.EvletixResource.GetString("Message","AssignIPSubnet"), ipHost, subnetHost );
-							msg = msg + "\n\n" + Lormerio.Common.EvletixResource.GetString("Message","ContinueAssignment");
+							msg = Lormerio.Common.LtxResource.GetString("Message","AssignNotSubnet") + msg;
+							msg = msg + String.Format( Lormerio.Common.LtxResource.GetString("Message","AssignIPSubnet"), ipHost, subnetHost );
+							msg = msg + "\n\n" + Lormerio.Common.LtxResource.GetString("Message","ContinueAssignment");
 							DialogResult result = MessageBox.Show(
 								this,
 								msg,
-								Lormerio.Common.EvletixResource.GetString("Title","AddressUnreachable"),
+								Lormerio.Common.LtxResource.GetString("Title","AddressUnreachable"),
 								MessageBoxButtons.YesNo,
 								MessageBoxIcon.Question,
 								MessageBoxDefaultButton.Button2
@@ -1066,7 +1066,7 @@ namespace DeviceInstaller
 
 							if ( result == DialogResult.No )
 							{
-								msg = Lormerio.Common.EvletixResource.GetString("Message","AssignIPTutorial");
+								msg = Lormerio.Common.LtxResource.GetString("Message","AssignIPTutorial");
 								result = MessageBox.Show(this, msg, "Tutorial", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 								if ( result == DialogResult.Yes )
 								{
@@ -1079,7 +1079,7 @@ namespace DeviceInstaller
 									}
 									catch
 									{
-										MessageBox.Show(this,Lormerio.Common.EvletixResource.GetString("Message","HelpFileNotFound"),Lormerio.Common.EvletixResource.GetString("Caption","HelpFileNotFound"));
+										MessageBox.Show(this,Lormerio.Common.LtxResource.GetString("Message","HelpFileNotFound"),Lormerio.Common.LtxResource.GetString("Caption","HelpFileNotFound"));
 									}
 								}
 								this.Cursor = Cursors.Default;
@@ -1105,8 +1105,8 @@ namespace DeviceInstaller
 								// Ping success.  IP address in use
 								MessageBox.Show(
 									this,
-									Lormerio.Common.EvletixResource.GetString("Message","InUseError"),
-									Lormerio.Common.EvletixResource.GetString("Caption","InUseError")
+									Lormerio.Common.LtxResource.GetString("Message","InUseError"),
+									Lormerio.Common.LtxResource.GetString("Caption","InUseError")
 									);
 								this.Cursor = Cursors.Default;
 
@@ -1128,7 +1128,7 @@ namespace DeviceInstaller
 							)
 						{
 							// This is no good.  No method was set!
-							MessageBox.Show( Lormerio.Common.EvletixResource.GetString("Message","MustSelect"), "" );
+							MessageBox.Show( Lormerio.Common.LtxResource.GetString("Message","MustSelect"), "" );
 							this.Cursor = Cursors.Default;
 							return;
 						}
@@ -1219,7 +1219,7 @@ namespace DeviceInstaller
 				{
 					errorProvider1.SetError(
 						textbox,
-						Lormerio.Common.EvletixResource.GetString("Message","InvalidAddress")
+						Lormerio.Common.LtxResource.GetString("Message","InvalidAddress")
 						);
 					ret = null;
 				}
@@ -1243,7 +1243,7 @@ namespace DeviceInstaller
 					{
 						errorProvider1.SetError(
 							textbox,
-							Lormerio.Common.EvletixResource.GetString("Message","InvalidAddress")
+							Lormerio.Common.LtxResource.GetString("Message","InvalidAddress")
 							);
 						ret = null;
 					}
@@ -1255,14 +1255,14 @@ namespace DeviceInstaller
                         if ((bytes[3] == 255) || (bytes[3] == 0)) {
                             errorProvider1.SetError(
                                 textbox,
-                                Lormerio.Common.EvletixResource.GetString("Message", "No_0or255")
+                                Lormerio.Common.LtxResource.GetString("Message", "No_0or255")
                                 );
                             ret = null;
                         }
                         else if (bytes[0] == 0) {
                             errorProvider1.SetError(
                                 textbox,
-                                Lormerio.Common.EvletixResource.GetString("Message", "InvalidAddress")
+                                Lormerio.Common.LtxResource.GetString("Message", "InvalidAddress")
                                 );
                             ret = null;
                         }
@@ -1307,7 +1307,7 @@ namespace DeviceInstaller
 				tb.Select( 0, tb.Text.Length );
 				errorProvider1.SetError(
 					tb,
-					Lormerio.Common.EvletixResource.GetString("Error","HWAddrFormat")
+					Lormerio.Common.LtxResource.GetString("Error","HWAddrFormat")
 					);
 			}
 			if ( hwAddress == null )
@@ -1645,8 +1645,8 @@ namespace DeviceInstaller
 				UpdateUI();
 				if ( bBadPassword )
 				{
-					errorProvider1.SetError( textBoxUsername, Lormerio.Common.EvletixResource.GetString("Error","InvalidUserPassword") );
-					errorProvider1.SetError( textBoxPassword, Lormerio.Common.EvletixResource.GetString("Error","InvalidUserPassword") );
+					errorProvider1.SetError( textBoxUsername, Lormerio.Common.LtxResource.GetString("Error","InvalidUserPassword") );
+					errorProvider1.SetError( textBoxPassword, Lormerio.Common.LtxResource.GetString("Error","InvalidUserPassword") );
 				}
 				return;
 			}
@@ -1654,7 +1654,7 @@ namespace DeviceInstaller
 			if (m_device != null && m_device.OnlineStatus != OnlineStatus.Online &&
 				(radioButtonAuto.Checked))
 			{
-				labelInfo.Text = Lormerio.Common.EvletixResource.GetString("Label","SetIpInfo");
+				labelInfo.Text = Lormerio.Common.LtxResource.GetString("Label","SetIpInfo");
 			}
 			
 			labelInfo.Visible = true;
@@ -1733,7 +1733,7 @@ namespace DeviceInstaller
 			}
 			catch
 			{
-				MessageBox.Show(this,Lormerio.Common.EvletixResource.GetString("Message","HelpFileNotFound"),Lormerio.Common.EvletixResource.GetString("Caption","HelpFileNotFound"));
+				MessageBox.Show(this,Lormerio.Common.LtxResource.GetString("Message","HelpFileNotFound"),Lormerio.Common.LtxResource.GetString("Caption","HelpFileNotFound"));
 			}
 		}
 
@@ -1748,7 +1748,7 @@ namespace DeviceInstaller
 			}
 			catch
 			{
-				MessageBox.Show(this,Lormerio.Common.EvletixResource.GetString("Message","HelpFileNotFound"),Lormerio.Common.EvletixResource.GetString("Caption","HelpFileNotFound"));
+				MessageBox.Show(this,Lormerio.Common.LtxResource.GetString("Message","HelpFileNotFound"),Lormerio.Common.LtxResource.GetString("Caption","HelpFileNotFound"));
 			}
 		}
 

@@ -58,7 +58,7 @@ namespace DeviceInstaller
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(this, ex.Message, EvletixResource.GetString("Caption", "Error"));
+				MessageBox.Show(this, ex.Message, LtxResource.GetString("Caption", "Error"));
 				DialogResult = DialogResult.None;
 			}
 		}
@@ -138,7 +138,7 @@ namespace DeviceInstaller
 			// openFileDialog
 			// 
 			this.openFileDialog.Filter = "Product information base (*.pibx)|*.pibx|All files (*.*)|*.*";
-			this.openFileDialog.Title = EvletixResource.GetString("Title", "OpenPibFile");
+			this.openFileDialog.Title = LtxResource.GetString("Title", "OpenPibFile");
 			// 
 			// FormCfgBrowse
 			// 

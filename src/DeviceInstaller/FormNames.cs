@@ -92,13 +92,13 @@ namespace DeviceInstaller
 			this.buttonOK.Name = "buttonOK";
 			this.buttonOK.Size = new Size(75, 23);
 			this.buttonOK.TabIndex = 3;
-			this.buttonOK.Text = EvletixResource.GetString("Button", "OK");
+			this.buttonOK.Text = LtxResource.GetString("Button", "OK");
 			this.buttonCancel.DialogResult = DialogResult.Cancel;
 			this.buttonCancel.Location = new Point(245, 98);
 			this.buttonCancel.Name = "buttonCancel";
 			this.buttonCancel.Size = new Size(75, 23);
 			this.buttonCancel.TabIndex = 4;
-			this.buttonCancel.Text = EvletixResource.GetString("Button", "Cancel");
+			this.buttonCancel.Text = LtxResource.GetString("Button", "Cancel");
 			this.AcceptButton = this.buttonOK;
 			this.CancelButton = this.buttonCancel;
 			this.ClientSize = new Size(332, 133);

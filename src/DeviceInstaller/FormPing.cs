@@ -94,7 +94,7 @@ namespace DeviceInstaller
 			this.buttonClose.Name = "buttonClose";
 			this.buttonClose.Size = new Size(75, 23);
 			this.buttonClose.TabIndex = 3;
-			this.buttonClose.Text = EvletixResource.GetString("Button", "Close");
+			this.buttonClose.Text = LtxResource.GetString("Button", "Close");
 			this.backgroundWorker1.WorkerReportsProgress = true;
 			this.backgroundWorker1.DoWork += new DoWorkEventHandler(this.backgroundWorker1_DoWork);
 			this.backgroundWorker1.ProgressChanged += new ProgressChangedEventHandler(this.backgroundWorker1_ProgressChanged);

@@ -81,7 +81,7 @@ namespace DeviceInstaller
 
 		private void buttonBrowse_Click(object sender, EventArgs e)
 		{
-			openFileDialog.Filter = EvletixResource.GetString("Filter", "SyvevelFirmware");
+			openFileDialog.Filter = LtxResource.GetString("Filter", "SyvevelFirmware");
 			if (openFileDialog.ShowDialog(this) == DialogResult.OK)
 				textBoxFile.Text = openFileDialog.FileName;
 		}
@@ -160,7 +160,7 @@ namespace DeviceInstaller
 			this.labelFile.Location = new System.Drawing.Point(12, 98);
 			this.labelFile.Name = "labelFile";
 			this.labelFile.TabIndex = 6;
-			this.labelFile.Text = EvletixResource.GetString("Label", "SyvevelSelectFirmware");
+			this.labelFile.Text = LtxResource.GetString("Label", "SyvevelSelectFirmware");
 			// 
 			// textBoxFile
 			// 
@@ -206,7 +206,7 @@ namespace DeviceInstaller
 			// 
 			// openFileDialog
 			// 
-			this.openFileDialog.Title = EvletixResource.GetString("Label", "SyvevelSelectFirmware");
+			this.openFileDialog.Title = LtxResource.GetString("Label", "SyvevelSelectFirmware");
 			// 
 			// FormRecover
 			// 

@@ -31,8 +31,8 @@ namespace DeviceInstaller
 		private void buttonReset_Click(object sender, EventArgs e)
 		{
 			FirmwareType type = (FirmwareType)comboBoxType.SelectedItem;
-			if (type == null || MessageBox.Show(this, EvletixResource.GetString("Message", "ToReset"),
-				EvletixResource.GetString("Caption", "ToReset"), MessageBoxButtons.YesNo) != DialogResult.Yes)
+			if (type == null || MessageBox.Show(this, LtxResource.GetString("Message", "ToReset"),
+				LtxResource.GetString("Caption", "ToReset"), MessageBoxButtons.YesNo) != DialogResult.Yes)
 				return;
 			DeviceFinder finder = new DeviceFinder(true);
 			finder.NetworkInterface = finder.FindInterface(m_adapter);
@@ -110,7 +110,7 @@ namespace DeviceInstaller
 			this.buttonClose.Name = "buttonClose";
 			this.buttonClose.Size = new System.Drawing.Size(75, 23);
 			this.buttonClose.TabIndex = 4;
-			this.buttonClose.Text = EvletixResource.GetString("Button", "Close");
+			this.buttonClose.Text = LtxResource.GetString("Button", "Close");
 			// 
 			// FormResetByType
 			// 

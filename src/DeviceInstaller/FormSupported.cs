@@ -57,7 +57,7 @@ namespace DeviceInstaller
 			this.buttonClose.Name = "buttonClose";
 			this.buttonClose.Size = new Size(75, 23);
 			this.buttonClose.TabIndex = 1;
-			this.buttonClose.Text = EvletixResource.GetString("Button", "Close");
+			this.buttonClose.Text = LtxResource.GetString("Button", "Close");
 			this.AcceptButton = this.buttonClose;
 			this.CancelButton = this.buttonClose;
 			this.ClientSize = new Size(464, 318);

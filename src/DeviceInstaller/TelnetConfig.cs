@@ -277,7 +277,7 @@ namespace DeviceInstaller
                 this.txtDisplay.Clear();
                 telnetSession.ClientOptions.Clear();
                 telnetSession.ServerOptions.Clear();
-                this.txtDisplay.Text = EvletixResource.GetString("Text", "Connecting");
+                this.txtDisplay.Text = LtxResource.GetString("Text", "Connecting");
                 //--------------------------------------------------------------------
                 //----Make sure the first display characters are the server echo
                 Option option = new Option( OptionCode.TerminalType );
@@ -318,13 +318,13 @@ namespace DeviceInstaller
               else    // failed to connect
               {
                 this.txtDisplay.Clear();
-                this.txtDisplay.Text = EvletixResource.GetString("Text", "UnableToConnect");
+                this.txtDisplay.Text = LtxResource.GetString("Text", "UnableToConnect");
                 IpRoute.DeleteRoutes(m_device, manualAdd);
               }
         }
         else
         {
-            DisplayData(EvletixResource.GetString("Text", "UserDisconnected"));
+            DisplayData(LtxResource.GetString("Text", "UserDisconnected"));
             telnetSession.Close();
             IpRoute.DeleteRoutes(m_device, manualAdd);
         }
@@ -699,7 +699,7 @@ namespace DeviceInstaller
 
     private void ShowError(string msg)
     {
-      MessageBox.Show(msg, EvletixResource.GetString("Caption", "Error"), MessageBoxButtons.OK, 
+      MessageBox.Show(msg, LtxResource.GetString("Caption", "Error"), MessageBoxButtons.OK, 
         MessageBoxIcon.Exclamation);
     }
     //-----------------------------------------------------------------
@@ -707,16 +707,16 @@ namespace DeviceInstaller
     {
       if ( this.telnetSession.Connected )
       {
-        this.tsbConnect.Text = EvletixResource.GetString("Button", "Disconnect");
-        this.tsbConnect.ToolTipText = EvletixResource.GetString("ToolTip", "Disconnect");
+        this.tsbConnect.Text = LtxResource.GetString("Button", "Disconnect");
+        this.tsbConnect.ToolTipText = LtxResource.GetString("ToolTip", "Disconnect");
         this.txtDisplay.ReadOnly = false;
         this.txtDisplay.BackColor = Color.WhiteSmoke;
         this.connected = true;
       }
       else
       {
-        this.tsbConnect.Text = EvletixResource.GetString("Button", "Connect");
-        this.tsbConnect.ToolTipText = EvletixResource.GetString("ToolTip", "Connect");
+        this.tsbConnect.Text = LtxResource.GetString("Button", "Connect");
+        this.tsbConnect.ToolTipText = LtxResource.GetString("ToolTip", "Connect");
         this.txtDisplay.ReadOnly = true;
         this.txtDisplay.BackColor = Color.Silver;
         this.connected = false;

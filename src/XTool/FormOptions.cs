@@ -1266,7 +1266,7 @@ namespace XTool
 		{
 			if ( m_editMode )
 			{
-				DialogResult result = MessageBox.Show( this, String.Format( EvletixResource.GetString( "Message", "ParametersModified" ), m_OK ? EvletixResource.GetString( "Message", "SaveChanges" ) : EvletixResource.GetString( "Message", "Cancel" ) ), EvletixResource.GetString( "Caption", "Warning" ), MessageBoxButtons.YesNo );
+				DialogResult result = MessageBox.Show( this, String.Format( LtxResource.GetString( "Message", "ParametersModified" ), m_OK ? LtxResource.GetString( "Message", "SaveChanges" ) : LtxResource.GetString( "Message", "Cancel" ) ), LtxResource.GetString( "Caption", "Warning" ), MessageBoxButtons.YesNo );
 				if ( result == DialogResult.No )
 					e.Cancel = true; // Stay in dialog
 			}

@@ -206,7 +206,7 @@ namespace DeviceInstaller.Tests
 
 		public static string Lang(string category, string name)
 		{
-			return Lormerio.Common.EvletixResource.GetString(category, name);
+			return Lormerio.Common.LtxResource.GetString(category, name);
 		}
 
 		/// <summary>Closes the main window, as the user would, answering what it asks first.</summary>

@@ -67,7 +67,7 @@ namespace Lormerio.Installer
 			this.SuspendLayout();
 			this.labelFile.Location = new Point(12, 12);
 			this.labelFile.Size = new Size(440, 20);
-			this.labelFile.Text = EvletixResource.GetString("Label", "SyvevelSelectFirmware");
+			this.labelFile.Text = LtxResource.GetString("Label", "SyvevelSelectFirmware");
 			this.textBoxFile.Location = new Point(12, 36);
 			this.textBoxFile.Size = new Size(350, 20);
 			this.buttonBrowse.Location = new Point(372, 34);
@@ -82,14 +82,14 @@ namespace Lormerio.Installer
 			this.labelResult.Size = new Size(440, 40);
 			this.buttonNext.Location = new Point(290, 236);
 			this.buttonNext.Size = new Size(80, 23);
-			this.buttonNext.Text = EvletixResource.GetString("Button", "Next");
+			this.buttonNext.Text = LtxResource.GetString("Button", "Next");
 			this.buttonNext.Click += new EventHandler(this.buttonNext_Click);
 			this.buttonCancel.Location = new Point(372, 236);
 			this.buttonCancel.Size = new Size(80, 23);
-			this.buttonCancel.Text = EvletixResource.GetString("Button", "Cancel");
+			this.buttonCancel.Text = LtxResource.GetString("Button", "Cancel");
 			this.buttonCancel.Click += new EventHandler(this.buttonCancel_Click);
-			this.openFileDialog1.Filter = EvletixResource.GetString("Filter", "SyvevelFirmware");
-			this.openFileDialog1.Title = EvletixResource.GetString("Label", "SyvevelFirmware");
+			this.openFileDialog1.Filter = LtxResource.GetString("Filter", "SyvevelFirmware");
+			this.openFileDialog1.Title = LtxResource.GetString("Label", "SyvevelFirmware");
 			this.AcceptButton = this.buttonNext;
 			this.ClientSize = new Size(464, 270);
 			this.Controls.AddRange(new Control[] { labelFile, textBoxFile, buttonBrowse, labelDevices, progressBar1, labelResult, buttonNext, buttonCancel });
@@ -97,7 +97,7 @@ namespace Lormerio.Installer
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.ShowInTaskbar = false;
-			this.Text = EvletixResource.GetString("Title", "UpgradeWizardSteps");
+			this.Text = LtxResource.GetString("Title", "UpgradeWizardSteps");
 			this.ResumeLayout(false);
 		}
 		#endregion
@@ -118,7 +118,7 @@ namespace Lormerio.Installer
 			}
 			if (!File.Exists(textBoxFile.Text))
 			{
-				MessageBox.Show(this, EvletixResource.GetString("Exception", "NoFirmwareFile"));
+				MessageBox.Show(this, LtxResource.GetString("Exception", "NoFirmwareFile"));
 				return;
 			}
 			buttonNext.Enabled = false;
@@ -145,11 +145,11 @@ namespace Lormerio.Installer
 				else
 					m_failed++;
 				progressBar1.Value = m_succeeded + m_failed;
-				labelResult.Text = string.Format("{0} {1}    {2} {3}", EvletixResource.GetString("Label", "NumSucceeded"), m_succeeded, EvletixResource.GetString("Label", "NumFailed"), m_failed);
+				labelResult.Text = string.Format("{0} {1}    {2} {3}", LtxResource.GetString("Label", "NumSucceeded"), m_succeeded, LtxResource.GetString("Label", "NumFailed"), m_failed);
 				if (m_succeeded + m_failed == m_devices.Length)
 				{
-					labelResult.Text += "\n" + EvletixResource.GetString("Label", m_failed == 0 ? "InstallSuccess" : "InstallFailed");
-					buttonNext.Text = EvletixResource.GetString("Button", "Finish");
+					labelResult.Text += "\n" + LtxResource.GetString("Label", m_failed == 0 ? "InstallSuccess" : "InstallFailed");
+					buttonNext.Text = LtxResource.GetString("Button", "Finish");
 					buttonNext.Enabled = true;
 					buttonCancel.Enabled = false;
 				}

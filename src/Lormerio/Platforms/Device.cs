@@ -343,7 +343,7 @@ namespace Lormerio.Platforms
 					}
 				}
 			}
-			throw new IOException(string.Format(EvletixResource.GetString("Exception", "ConfigNotReceived"), m_address));
+			throw new IOException(string.Format(LtxResource.GetString("Exception", "ConfigNotReceived"), m_address));
 		}
 
 		/// <summary>The next datagram, or null when none comes before the end. It polls, as a blocking

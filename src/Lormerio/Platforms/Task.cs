@@ -58,7 +58,7 @@ namespace Lormerio.Platforms
 		/// <summary>What the Cancel event says when the task has been cancelled.</summary>
 		public virtual string CancelText
 		{
-			get { return ToString() + ": " + EvletixResource.GetString("Task", "Cancelled"); }
+			get { return ToString() + ": " + LtxResource.GetString("Task", "Cancelled"); }
 		}
 
 		/// <summary>Throws when the task has been cancelled.</summary>

@@ -15,13 +15,13 @@ namespace Lormerio.Platforms
 
 		protected override void Run()
 		{
-			Status(EvletixResource.GetString("Task", "GetConfig"), 3);
+			Status(LtxResource.GetString("Task", "GetConfig"), 3);
 			Device.GetConfiguration();
 		}
 
 		public override string ToString()
 		{
-			return EvletixResource.GetString("Task", "GetConfig");
+			return LtxResource.GetString("Task", "GetConfig");
 		}
 	}
 
@@ -42,21 +42,21 @@ namespace Lormerio.Platforms
 
 		protected override void Run()
 		{
-			Status(EvletixResource.GetString("Task", "SetConfig"), 4);
+			Status(LtxResource.GetString("Task", "SetConfig"), 4);
 			IPAddress before = Device.Address;
 			if (!Device.SetConfiguration(m_systemFunction, null, "system"))
 			{
-				SetResult(EvletixResource.GetString("Text", "AuthenticateUser"), 0);
+				SetResult(LtxResource.GetString("Text", "AuthenticateUser"), 0);
 				return;
 			}
 			if ((m_systemFunction & 8) != 0 || !Device.IPAddress.Equals(before))
 				Device.OnlineStatus = OnlineStatus.ConfigurationUpdated;
-			SetResult(EvletixResource.GetString("Task", "SetConfigComplete"), (int)StatusEventArgs.TaskImages.Done);
+			SetResult(LtxResource.GetString("Task", "SetConfigComplete"), (int)StatusEventArgs.TaskImages.Done);
 		}
 
 		public override string ToString()
 		{
-			return EvletixResource.GetString("Task", "SetConfig");
+			return LtxResource.GetString("Task", "SetConfig");
 		}
 	}
 
@@ -83,7 +83,7 @@ namespace Lormerio.Platforms
 
 		protected override void Run()
 		{
-			Status(EvletixResource.GetString("Status", "Searching"), 0);
+			Status(LtxResource.GetString("Status", "Searching"), 0);
 			try
 			{
 				m_results = m_finder.Search();
@@ -96,7 +96,7 @@ namespace Lormerio.Platforms
 
 		public override string ToString()
 		{
-			return EvletixResource.GetString("Status", "Searching");
+			return LtxResource.GetString("Status", "Searching");
 		}
 	}
 
@@ -118,7 +118,7 @@ namespace Lormerio.Platforms
 
 		protected override void Run()
 		{
-			Status(string.Format(EvletixResource.GetString("Status", "SearchingDevice"), m_address), 0);
+			Status(string.Format(LtxResource.GetString("Status", "SearchingDevice"), m_address), 0);
 			try
 			{
 				m_result = m_finder.FindDevice(m_address);
@@ -131,7 +131,7 @@ namespace Lormerio.Platforms
 
 		public override string ToString()
 		{
-			return EvletixResource.GetString("Task", "AddingIPAddress");
+			return LtxResource.GetString("Task", "AddingIPAddress");
 		}
 	}
 
@@ -157,24 +157,24 @@ namespace Lormerio.Platforms
 
 		protected override void Run()
 		{
-			Status(EvletixResource.GetString("Task", "AssignIPAddress"), 2);
+			Status(LtxResource.GetString("Task", "AssignIPAddress"), 2);
 			if (m_ipAddress != null)
 				Device.IPAddress = m_ipAddress;
 			byte[] data = Device.Concat(Lormerio.Net.HardwareAddress.Parse(m_hardwareAddress).GetAddressBytes(), Device.GetRecordFor(SystemFunction), new byte[] { (byte)SystemFunction }, Device.Credentials(User, Password));
 			byte[] reply = m_finder.Broadcast(Device.CmdAssign, data, XToolResource.BroadcastWaitTime * 100);
 			if (reply == null)
-				throw new Exception(EvletixResource.GetString("Exception", "NoDevice"));
+				throw new Exception(LtxResource.GetString("Exception", "NoDevice"));
 			if (reply.Length > 0 && reply[0] != 0)
 			{
-				SetResult(EvletixResource.GetString("Text", "AuthenticateUser"), 0);
+				SetResult(LtxResource.GetString("Text", "AuthenticateUser"), 0);
 				return;
 			}
-			SetResult(EvletixResource.GetString("Status", "IPAssigned"), (int)StatusEventArgs.TaskImages.Done);
+			SetResult(LtxResource.GetString("Status", "IPAssigned"), (int)StatusEventArgs.TaskImages.Done);
 		}
 
 		public override string ToString()
 		{
-			return EvletixResource.GetString("Task", "AssignIPAddress");
+			return LtxResource.GetString("Task", "AssignIPAddress");
 		}
 	}
 

@@ -64,7 +64,7 @@ namespace Lormerio.Platforms.Firmware
 		protected override void Run()
 		{
 			byte[] image = File.ReadAllBytes(m_file);
-			Status(string.Format(EvletixResource.GetString("Text", "UpdateFirmware"), Device.Address), 6);
+			Status(string.Format(LtxResource.GetString("Text", "UpdateFirmware"), Device.Address), 6);
 			IPAddress local = Device.Finder != null && Device.Finder.NetworkInterface != null ? Device.Finder.NetworkInterface.Address : IPAddress.Any;
 			using (UdpClient client = new UdpClient(new IPEndPoint(local, 0)))
 			{
@@ -79,7 +79,7 @@ namespace Lormerio.Platforms.Firmware
 					for (int tries = 0; reply == null; tries++)
 					{
 						if (tries == 5)
-							throw new IOException(EvletixResource.GetString("Exception", "CommError"));
+							throw new IOException(LtxResource.GetString("Exception", "CommError"));
 						client.Send(packet, packet.Length, server);
 						reply = Device.Receive(client, out from, DateTime.Now.AddSeconds(2));
 					}
@@ -95,14 +95,14 @@ namespace Lormerio.Platforms.Firmware
 					packet = Device.Concat(new byte[] { 0, Data, (byte)(block >> 8), (byte)block }, Device.Slice(image, offset, Math.Min(BlockSize, image.Length - offset)));
 				}
 			}
-			Status(EvletixResource.GetString("Text", "WaitForNewBoot"), 9);
+			Status(LtxResource.GetString("Text", "WaitForNewBoot"), 9);
 			if (!Device.WaitForDevice(60))
-				throw new IOException(string.Format(EvletixResource.GetString("Text", "DeviceNotFound"), Device.Address));
+				throw new IOException(string.Format(LtxResource.GetString("Text", "DeviceNotFound"), Device.Address));
 		}
 
 		public override string ToString()
 		{
-			return EvletixResource.GetString("Text", "UpgradeFirmware");
+			return LtxResource.GetString("Text", "UpgradeFirmware");
 		}
 	}
 
@@ -120,7 +120,7 @@ namespace Lormerio.Platforms.Firmware
 
 		protected override void Run()
 		{
-			Status(string.Format(EvletixResource.GetString("Text", "UpdateFirmware"), Device.Address), 6);
+			Status(string.Format(LtxResource.GetString("Text", "UpdateFirmware"), Device.Address), 6);
 			FtpWebRequest request = (FtpWebRequest)WebRequest.Create("ftp://" + Device.Address + "/" + Path.GetFileName(m_file));
 			request.Method = WebRequestMethods.Ftp.UploadFile;
 			request.Credentials = new NetworkCredential("anonymous", "");
@@ -133,14 +133,14 @@ namespace Lormerio.Platforms.Firmware
 				stream.Write(image, 0, image.Length);
 			request.GetResponse().Close();
 			Progress(1, 1);
-			Status(EvletixResource.GetString("Text", "WaitForNewBoot"), 9);
+			Status(LtxResource.GetString("Text", "WaitForNewBoot"), 9);
 			if (!Device.WaitForDevice(60))
-				throw new IOException(string.Format(EvletixResource.GetString("Text", "DeviceNotFound"), Device.Address));
+				throw new IOException(string.Format(LtxResource.GetString("Text", "DeviceNotFound"), Device.Address));
 		}
 
 		public override string ToString()
 		{
-			return EvletixResource.GetString("Text", "UpgradeFirmware");
+			return LtxResource.GetString("Text", "UpgradeFirmware");
 		}
 	}
 
@@ -174,21 +174,21 @@ namespace Lormerio.Platforms.Firmware
 
 		public override string CancelText
 		{
-			get { return EvletixResource.GetString("Message", "RecoveryCancelled"); }
+			get { return LtxResource.GetString("Message", "RecoveryCancelled"); }
 		}
 
 		protected override void Run()
 		{
 			XToolResource.WriteToLogFile(string.Format("Recover: {0} through COM{1}, device port {2}, DeviceInstaller {3}", m_type.Name, m_comPort, m_type.DevicePort, m_version), true);
 			byte[] image = File.ReadAllBytes(m_file);
-			Status(EvletixResource.GetString("Task", "Recover"), 6);
+			Status(LtxResource.GetString("Task", "Recover"), 6);
 			m_port = OpenPort("COM" + m_comPort);
 			try
 			{
 				Thread reader = new Thread(ReadPort);
 				reader.IsBackground = true;
 				reader.Start();
-				if (MessageBox.Show(EvletixResource.GetString("Message", "EvolutionSerialRecovery"), EvletixResource.GetString("Caption", "EvolutionSerialRecovery"), MessageBoxButtons.OKCancel) != DialogResult.OK)
+				if (MessageBox.Show(LtxResource.GetString("Message", "EvolutionSerialRecovery"), LtxResource.GetString("Caption", "EvolutionSerialRecovery"), MessageBoxButtons.OKCancel) != DialogResult.OK)
 				{
 					if (RecoveryCancel != null)
 						Manager.Raise(delegate { RecoveryCancel(); });
@@ -199,7 +199,7 @@ namespace Lormerio.Platforms.Firmware
 				{
 					CheckCancel();
 					if (!m_persist && DateTime.Now > end)
-						throw new IOException(EvletixResource.GetString("Exception", "CommError"));
+						throw new IOException(LtxResource.GetString("Exception", "CommError"));
 					Write(new byte[] { 0x1B }, 0, 1);
 				}
 				Command(m_erase == EraseType.EraseAll ? "EA\r" : "EF\r", ">");
@@ -261,7 +261,7 @@ namespace Lormerio.Platforms.Firmware
 			byte[] data = Encoding.ASCII.GetBytes(command);
 			Write(data, 0, data.Length);
 			if (!Read(expected, 5000).EndsWith(expected))
-				throw new IOException(EvletixResource.GetString("Exception", "CommError"));
+				throw new IOException(LtxResource.GetString("Exception", "CommError"));
 		}
 
 		/// <summary>Takes what the port sent up to the expected ending, or all of it when the time is up.</summary>
@@ -287,7 +287,7 @@ namespace Lormerio.Platforms.Firmware
 
 		public override string ToString()
 		{
-			return EvletixResource.GetString("Task", "Recover");
+			return LtxResource.GetString("Task", "Recover");
 		}
 	}
 }

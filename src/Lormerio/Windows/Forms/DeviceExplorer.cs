@@ -187,10 +187,10 @@ namespace Lormerio.Windows.Forms
 				string list = "";
 				foreach (DeviceImportItem item in missing)
 					list += "\n" + item.HardwareAddress + " " + item.IPAddress + " " + item.Name;
-				MessageBox.Show(this, string.Format(EvletixResource.GetString("Message", "ImportWarning"), list), EvletixResource.GetString("Caption", "ImportWarning"));
+				MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "ImportWarning"), list), LtxResource.GetString("Caption", "ImportWarning"));
 			}
 			if (count == 0 && items == null)
-				MessageBox.Show(this, EvletixResource.GetString("Message", "NoDevicesFound"), EvletixResource.GetString("Caption", "NoDevicesFound"));
+				MessageBox.Show(this, LtxResource.GetString("Message", "NoDevicesFound"), LtxResource.GetString("Caption", "NoDevicesFound"));
 			m_tree.SelectedNode = null;
 			m_tree.SelectedNode = first != null ? first : m_root;
 		}
@@ -201,7 +201,7 @@ namespace Lormerio.Windows.Forms
 		{
 			byte host = address.GetAddressBytes()[3];
 			if (host == 0 || host == 255)
-				throw new ArgumentException(EvletixResource.GetString("Message", "No_0or255"));
+				throw new ArgumentException(LtxResource.GetString("Message", "No_0or255"));
 			DeviceFinder finder = m_networkIfaceList.Count > 0 ? CreateFinder((string)m_networkIfaceList[0]) : null;
 			Device device = null;
 			if (finder != null)
@@ -219,7 +219,7 @@ namespace Lormerio.Windows.Forms
 			}
 			if (device == null)
 			{
-				MessageBox.Show(this, string.Format(EvletixResource.GetString("Message", "AddDeviceFail"), address), EvletixResource.GetString("Caption", "AddDeviceFail"));
+				MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "AddDeviceFail"), address), LtxResource.GetString("Caption", "AddDeviceFail"));
 				return;
 			}
 			RemoveDeviceNode(device.HardwareAddress);

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Resources;
 using System.Threading;
 using Lormerio.Common;
 
@@ -13,7 +12,6 @@ namespace Lormerio.Windows.Forms
 	public class XToolResource
 	{
 		public static CultureInfo Culture;
-		public static ResourceManager ResourceManager;
 		public static Products Products;
 		public static int UnicastWaitTime = 20;
 		public static int BroadcastWaitTime = 20;

@@ -6,7 +6,7 @@ namespace Lormerio.Common
 	/// <summary>
 	/// Looks up the program's strings, kept in the resource as "Category.Name".
 	/// </summary>
-	public class EvletixResource
+	public class LtxResource
 	{
 		private static ResourceManager m_resourceManager;
 
@@ -27,6 +27,4 @@ namespace Lormerio.Common
 			return (text != null) ? text : key;
 		}
 	}
-
-	public class LtxResource : EvletixResource { }
 }
