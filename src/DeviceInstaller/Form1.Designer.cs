@@ -82,7 +82,7 @@ namespace DeviceInstaller
 			this.resetToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripMenuItem7 = new System.Windows.Forms.ToolStripSeparator();
 			this.upgradeToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.excludeDevicesoolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.excludeDevicesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.pingToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.advancedToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -294,7 +294,7 @@ namespace DeviceInstaller
 				this.resetToolStripMenuItem,
 				this.toolStripMenuItem7,
 				this.upgradeToolStripMenuItem,
-				this.excludeDevicesoolStripMenuItem,
+				this.excludeDevicesToolStripMenuItem,
 				this.pingToolStripMenuItem});
 			this.deviceToolStripMenuItem.Text = "&Device";
 			this.searchToolStripMenuItem.ShortcutKeyDisplayString = "F5";
@@ -310,8 +310,8 @@ namespace DeviceInstaller
 			this.resetToolStripMenuItem.Click += new System.EventHandler(this.Reset_Click);
 			this.upgradeToolStripMenuItem.Text = "Upgrade...";
 			this.upgradeToolStripMenuItem.Click += new System.EventHandler(this.Upgrade_Click);
-			this.excludeDevicesoolStripMenuItem.Text = "Exclude Devices...";
-			this.excludeDevicesoolStripMenuItem.Click += new System.EventHandler(this.Exclude_Click);
+			this.excludeDevicesToolStripMenuItem.Text = "Exclude Devices...";
+			this.excludeDevicesToolStripMenuItem.Click += new System.EventHandler(this.Exclude_Click);
 			this.pingToolStripMenuItem.ShortcutKeyDisplayString = "F4";
 			this.pingToolStripMenuItem.Text = "Ping...";
 			this.pingToolStripMenuItem.Click += new System.EventHandler(this.Ping_Click);

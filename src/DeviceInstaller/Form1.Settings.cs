@@ -340,11 +340,11 @@ namespace DeviceInstaller
                             Rectangle screenRect = Screen.PrimaryScreen.Bounds;
                             try
                             {
-                                int wd = (int)rk2.GetValue("AppLocationX");
-                                int ht = (int)rk2.GetValue("AppLocationY");
-                                wd = wd < 0 ? 0 : wd > screenRect.Width ? screenRect.Width : wd;
-                                ht = ht < 0 ? 0 : ht > screenRect.Height ? screenRect.Height : ht;
-                                SetDesktopLocation(wd, ht);
+                                int x = (int)rk2.GetValue("AppLocationX");
+                                int y = (int)rk2.GetValue("AppLocationY");
+                                x = x < 0 ? 0 : x > screenRect.Width ? screenRect.Width : x;
+                                y = y < 0 ? 0 : y > screenRect.Height ? screenRect.Height : y;
+                                SetDesktopLocation(x, y);
                             }
                             catch
                             {
@@ -498,13 +498,13 @@ namespace DeviceInstaller
                             {
                                 try
                                 {
-                                    int wd = (int)rk2.GetValue("PrintPreviewX");
-                                    int ht = (int)rk2.GetValue("PrintPreviewY");
-                                    int biggie = (int)rk2.GetValue("PrintPreviewWidth");
-                                    int phatGuy = (int)rk2.GetValue("PrintPreviewHeight");
-                                    printPreviewDeviceList.SetDesktopBounds(wd, ht, biggie, phatGuy);
-                                    printPreviewDetails.SetDesktopBounds(wd, ht, biggie, phatGuy);
-                                    printPreviewTelnet.SetDesktopBounds(wd, ht, biggie, phatGuy);
+                                    int x = (int)rk2.GetValue("PrintPreviewX");
+                                    int y = (int)rk2.GetValue("PrintPreviewY");
+                                    int width = (int)rk2.GetValue("PrintPreviewWidth");
+                                    int height = (int)rk2.GetValue("PrintPreviewHeight");
+                                    printPreviewDeviceList.SetDesktopBounds(x, y, width, height);
+                                    printPreviewDetails.SetDesktopBounds(x, y, width, height);
+                                    printPreviewTelnet.SetDesktopBounds(x, y, width, height);
                                 }
                                 catch
                                 {
@@ -666,12 +666,12 @@ namespace DeviceInstaller
                                     PromptDays = 30;
                                 }
                                 string h;
-                                long timerOctet;
+                                long fileTime;
                                 try
                                 {
                                     h = (string)rk2.GetValue("PromptDate");
-                                    timerOctet = long.Parse(h);
-                                    PromptDate = DateTime.FromFileTime(timerOctet);
+                                    fileTime = long.Parse(h);
+                                    PromptDate = DateTime.FromFileTime(fileTime);
                                 }
                                 catch
                                 {
@@ -806,8 +806,8 @@ namespace DeviceInstaller
             Rectangle rect = new Rectangle(e.PageBounds.Left + 50, e.PageBounds.Top + 50, e.PageBounds.Width - 100, e.PageBounds.Height - 100);
             try
             {
-                Pen greenPen = new Pen(Color.Black);
-                e.Graphics.DrawRectangle(greenPen, rect);
+                Pen blackPen = new Pen(Color.Black);
+                e.Graphics.DrawRectangle(blackPen, rect);
                 PrintListView(this.listViewDetails, e);
             }
             catch (Exception x)

@@ -616,7 +616,7 @@ namespace DeviceInstaller
 				XToolResource.UnicastWaitTime = UnicastWaitTime;
 				XToolResource.BroadcastWaitTime = BroadcastWaitTime;
 				XToolResource.FtpReadTimeout = FtpReadTimeout;
-				XToolResource.FptWriteTimeout = FtpWriteTimeout;
+				XToolResource.FtpWriteTimeout = FtpWriteTimeout;
 				XToolResource.PromptPIB = PromptPIB;
 				XToolResource.PromptDays = PromptDays;
 			}

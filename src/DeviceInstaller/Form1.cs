@@ -159,7 +159,7 @@ namespace DeviceInstaller
 		private System.Windows.Forms.ToolStripMenuItem resetToolStripMenuItem;
 		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem7;
 		private System.Windows.Forms.ToolStripMenuItem upgradeToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem excludeDevicesoolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem excludeDevicesToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem pingToolStripMenuItem;
 		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem8;
 		private System.Windows.Forms.ToolStripMenuItem advancedToolStripMenuItem;
@@ -247,7 +247,7 @@ namespace DeviceInstaller
 				XToolResource.UnicastWaitTime = UnicastWaitTime;
 				XToolResource.BroadcastWaitTime = BroadcastWaitTime;
 				XToolResource.FtpReadTimeout = FtpReadTimeout;
-				XToolResource.FptWriteTimeout = FtpWriteTimeout;
+				XToolResource.FtpWriteTimeout = FtpWriteTimeout;
 				XToolResource.PromptPIB = PromptPIB;
 				XToolResource.ExcludedIds = ExcludedIds;
 				XToolResource.PromptDays = PromptDays;

@@ -351,7 +351,7 @@ namespace DeviceInstaller
 			// 
 			resources.ApplyResources(this.radioButtonAuto, "radioButtonAuto");
 			this.radioButtonAuto.Name = "radioButtonAuto";
-			this.radioButtonAuto.CheckedChanged += new System.EventHandler(this.radioButton1_CheckedChanged);
+			this.radioButtonAuto.CheckedChanged += new System.EventHandler(this.radioButtonAuto_CheckedChanged);
 			// 
 			// radioButtonManual
 			// 
@@ -359,7 +359,7 @@ namespace DeviceInstaller
 			resources.ApplyResources(this.radioButtonManual, "radioButtonManual");
 			this.radioButtonManual.Name = "radioButtonManual";
 			this.radioButtonManual.TabStop = true;
-			this.radioButtonManual.CheckedChanged += new System.EventHandler(this.radioButton2_CheckedChanged);
+			this.radioButtonManual.CheckedChanged += new System.EventHandler(this.radioButtonManual_CheckedChanged);
 			// 
 			// label5
 			// 
@@ -1178,7 +1178,7 @@ namespace DeviceInstaller
 		/// Called when the "Automatically" radio button
 		/// is toggled.
 		/// </summary>
-		private void radioButton1_CheckedChanged(object sender, System.EventArgs e)
+		private void radioButtonAuto_CheckedChanged(object sender, System.EventArgs e)
 		{
 		}
 
@@ -1187,7 +1187,7 @@ namespace DeviceInstaller
 		/// Called when the "Manually" radio button
 		/// is toggled.
 		/// </summary>
-		private void radioButton2_CheckedChanged(object sender, System.EventArgs e)
+		private void radioButtonManual_CheckedChanged(object sender, System.EventArgs e)
 		{
 			textBoxIPAddress.Enabled = radioButtonManual.Checked;
 		}
@@ -1272,11 +1272,11 @@ namespace DeviceInstaller
 						textbox.Text = String.Format( "{0}.{1}.{2}.{3}", bytes[0], bytes[1], bytes[2], bytes[3] );
 				}
 			}
-			catch ( Exception xceptn )
+			catch ( Exception ex )
 			{
 				errorProvider1.SetError(
 					textbox,
-					xceptn.Message
+					ex.Message
 					);
 				ret = null;
 			}
@@ -1561,9 +1561,9 @@ namespace DeviceInstaller
 				
 				m_taskmgr.AddTask( task );
 			}
-			catch ( Exception xceptn )
+			catch ( Exception ex )
 			{
-				MessageBox.Show( this, xceptn.ToString() );
+				MessageBox.Show( this, ex.ToString() );
 			}
 		}
 

@@ -27,16 +27,16 @@ namespace DeviceInstaller
 		{
 			txtDisplay.Text = "File: " + fileName + "\r\n";
 			string path = fileName;
-			FileStream fileStuff = new FileStream(path, FileMode.Open);
-			if (fileStuff == null)
+			FileStream fileStream = new FileStream(path, FileMode.Open);
+			if (fileStream == null)
 			{
 				throw new System.Exception(Lormerio.Common.LtxResource.GetString("Exception",
 					"InvalidSetupRecFile"));
 			}
-			BinaryReader br = new BinaryReader(fileStuff);
+			BinaryReader br = new BinaryReader(fileStream);
 			if (br == null)
 			{
-				fileStuff.Close();
+				fileStream.Close();
 				throw new System.Exception(Lormerio.Common.LtxResource.GetString("Exception",
 					"InvalidSetupRecFile"));
 			}
@@ -44,17 +44,17 @@ namespace DeviceInstaller
 			if (id != "RECF")
 			{
 				br.Close();
-				fileStuff.Close();
+				fileStream.Close();
 				throw new System.Exception(Lormerio.Common.LtxResource.GetString("Error",
 					"NotSetupRecFile"));
 			}
-			byte rec_len;
+			byte recordNumber;
 			try
 			{
 				while (true)
 				{
-					rec_len = br.ReadByte();
-					int len = rec_len == 0 ? 120 : 126;
+					recordNumber = br.ReadByte();
+					int len = recordNumber == 0 ? 120 : 126;
 					byte[] buf = new byte[len];
 					int nRead = br.Read(buf, 0, buf.Length);
 					if (nRead != buf.Length)
@@ -62,7 +62,7 @@ namespace DeviceInstaller
 						throw new System.Exception(Lormerio.Common.LtxResource.GetString("Exception",
 							"InvalidSetupRecFile"));
 					}
-					DisplayRecord(rec_len, buf);
+					DisplayRecord(recordNumber, buf);
 				}
 			}
 			catch (System.IO.EndOfStreamException) { }
@@ -73,14 +73,14 @@ namespace DeviceInstaller
 			finally
 			{
 				br.Close();
-				fileStuff.Close();
+				fileStream.Close();
 			}
 		}
 
-		private void DisplayRecord(int rec, byte[] buf)
+		private void DisplayRecord(int recordNumber, byte[] buf)
 		{
 			int last;
-			txtDisplay.Text += "\r\nSetup Record " + rec + "\r\n\r\n";
+			txtDisplay.Text += "\r\nSetup Record " + recordNumber + "\r\n\r\n";
 			for (int ndx = 0; ndx < buf.Length; ndx = last)
 			{
 				last = ndx;

@@ -436,25 +436,25 @@ namespace DeviceInstaller
         if (this.txtDisplay.Text.Length + s.Length > maxLength)
         {
             int newLen = s.Length;
-            int pos2 = this.txtDisplay.Text.Length - this.txtDisplay.SelectionStart;
-            int pos3 = this.txtDisplay.SelectionStart - pos2;
+            int charsAfterCursor = this.txtDisplay.Text.Length - this.txtDisplay.SelectionStart;
+            int newSelectionStart = this.txtDisplay.SelectionStart - charsAfterCursor;
 
-            string tmpStr;
+            string keptText;
 
             if (newLen > maxLength)
-                tmpStr = s.Substring(newLen - maxLength);
+                keptText = s.Substring(newLen - maxLength);
             else
             {
-                int pos1 = s.Length + 4000;
+                int keepFrom = s.Length + 4000;
 
-                if (pos1 > this.txtDisplay.Text.Length)
-                    pos1 = this.txtDisplay.Text.Length - 200;
+                if (keepFrom > this.txtDisplay.Text.Length)
+                    keepFrom = this.txtDisplay.Text.Length - 200;
 
-                tmpStr = this.txtDisplay.Text.Substring(pos1);
+                keptText = this.txtDisplay.Text.Substring(keepFrom);
             }
 
-            this.txtDisplay.Text = tmpStr;
-            this.txtDisplay.SelectionStart = pos3;
+            this.txtDisplay.Text = keptText;
+            this.txtDisplay.SelectionStart = newSelectionStart;
         }
 
         //-----------------------------
@@ -583,7 +583,7 @@ namespace DeviceInstaller
                 continue;
             }
 
-            int repetations = 0;
+            int repetitions = 0;
 
             int i = pos + 2;
 
@@ -592,7 +592,7 @@ namespace DeviceInstaller
                 if (!(s[i] >= '0' && s[i] <= '9'))
                     break;
 
-                repetations = repetations * 10 + (int) (s[i] - '0');
+                repetitions = repetitions * 10 + (int) (s[i] - '0');
             }
 
             if ( i >= s.Length )
@@ -600,7 +600,7 @@ namespace DeviceInstaller
 
             char command = Char.ToUpper(s[i]);
 
-            if (repetations == 0) repetations = 1;
+            if (repetitions == 0) repetitions = 1;
 
             int lengthBefore = s.Length;
 
@@ -612,27 +612,27 @@ namespace DeviceInstaller
                     break;
 
                 case 'A':
-                    this.MoveCursor(CursorDir.Up, repetations);
+                    this.MoveCursor(CursorDir.Up, repetitions);
                     s = s.Substring(0, pos) + s.Substring(i + 1);
                     break;
 
                 case 'B':
-                    this.MoveCursor(CursorDir.Down, repetations);
+                    this.MoveCursor(CursorDir.Down, repetitions);
                     s = s.Substring(0, pos) + s.Substring(i + 1);
                     break;
 
                 case 'C':
-                    this.MoveCursor(CursorDir.Right, repetations);
+                    this.MoveCursor(CursorDir.Right, repetitions);
                     s = s.Substring(0, pos) + s.Substring(i + 1);
                     break;
 
                 case 'D':
-                    this.MoveCursor(CursorDir.Left, repetations);
+                    this.MoveCursor(CursorDir.Left, repetitions);
                     s = s.Substring(0, pos) + s.Substring(i + 1);
                     break;
 
                 case 'J':
-                    if (repetations == 2) // clear entire screen
+                    if (repetitions == 2) // clear entire screen
                     {
                         this.txtDisplay.Text = "";
                         s = s.Substring(0, pos) + s.Substring(i + 1);

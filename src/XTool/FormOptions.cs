@@ -596,7 +596,7 @@ namespace XTool
 			this.chkPromptPIB.BackgroundImage = null;
 			this.chkPromptPIB.Font = null;
 			this.chkPromptPIB.Name = "chkPromptPIB";
-			this.chkPromptPIB.CheckedChanged += new EventHandler( this.checkBox2_CheckedChanged );
+			this.chkPromptPIB.CheckedChanged += new EventHandler( this.chkPromptPIB_CheckedChanged );
 			// 
 			// chkPersist
 			// 
@@ -1244,7 +1244,7 @@ namespace XTool
 			txtDocumentList.Text = openFileDialogDocList.FileName;
 		}
 
-		private void checkBox2_CheckedChanged(object sender, System.EventArgs e)
+		private void chkPromptPIB_CheckedChanged(object sender, System.EventArgs e)
 		{
 			SetEditMode();
 

@@ -296,7 +296,7 @@ namespace Lormerio.Platforms
 				try
 				{
 					byte[] reply = Request(CmdQuery, null, 1000, 1);
-					Found(reply);
+					ReadQueryReply(reply);
 					return true;
 				}
 				catch
@@ -307,7 +307,7 @@ namespace Lormerio.Platforms
 		}
 
 		/// <summary>Takes in a query reply: hardware address, type ID, firmware version, product type and setup record 0.</summary>
-		internal void Found(byte[] reply)
+		internal void ReadQueryReply(byte[] reply)
 		{
 			int pos = 10;
 			m_hardwareAddress = BitConverter.ToString(reply, 0, 6);

@@ -190,7 +190,7 @@ namespace Lormerio.Platforms
 				default: device = new CobOS.Device(); break;
 			}
 			device.FirmwareType = type;
-			device.Found(reply);
+			device.ReadQueryReply(reply);
 			device.Address = from;
 			device.Finder = this;
 			device.OnlineStatus = OnlineStatus.Found;

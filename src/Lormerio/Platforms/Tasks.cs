@@ -25,7 +25,7 @@ namespace Lormerio.Platforms
 		}
 	}
 
-	/// <summary>Writes a device's address settings (see Device.GetRecord for the system function).</summary>
+	/// <summary>Writes a device's address settings (see Device.GetRecordFor for the system function).</summary>
 	public class TaskSetConfig : Task
 	{
 		private int m_systemFunction;

@@ -44,7 +44,7 @@ namespace Lormerio.Platforms.Firmware
 	/// <summary>Writes a firmware image to a device by TFTP and waits for it to come back.</summary>
 	public class TaskSetPartition : Task
 	{
-		private const int Opcode = 2, Data = 3, Ack = 4, Error = 5, BlockSize = 512;
+		private const int WriteRequest = 2, Data = 3, Ack = 4, Error = 5, BlockSize = 512;
 		private string m_file;
 		private bool m_allowPingThread;
 
@@ -69,7 +69,7 @@ namespace Lormerio.Platforms.Firmware
 			using (UdpClient client = new UdpClient(new IPEndPoint(local, 0)))
 			{
 				IPEndPoint server = new IPEndPoint(Device.Address, 69);
-				byte[] packet = Device.Concat(new byte[] { 0, Opcode }, Encoding.ASCII.GetBytes(Path.GetFileName(m_file) + "\0octet\0"));
+				byte[] packet = Device.Concat(new byte[] { 0, WriteRequest }, Encoding.ASCII.GetBytes(Path.GetFileName(m_file) + "\0octet\0"));
 				int blocks = image.Length / BlockSize + 1;
 				for (int block = 0; block <= blocks; )
 				{
@@ -126,7 +126,7 @@ namespace Lormerio.Platforms.Firmware
 			request.Credentials = new NetworkCredential("anonymous", "");
 			request.UseBinary = true;
 			request.UsePassive = true;
-			request.Timeout = XToolResource.FptWriteTimeout;
+			request.Timeout = XToolResource.FtpWriteTimeout;
 			request.ReadWriteTimeout = XToolResource.FtpReadTimeout;
 			byte[] image = File.ReadAllBytes(m_file);
 			using (Stream stream = request.GetRequestStream())

@@ -16,7 +16,7 @@ namespace Lormerio.Windows.Forms
 		public static int UnicastWaitTime = 20;
 		public static int BroadcastWaitTime = 20;
 		public static int FtpReadTimeout = 20000;
-		public static int FptWriteTimeout = 20000;
+		public static int FtpWriteTimeout = 20000;
 		public static bool PromptPIB = true;
 		public static int PromptDays = 30;
 		public static string ExcludedIds = "";
