@@ -6,7 +6,7 @@ using Xunit;
 
 namespace DeviceInstaller.Tests
 {
-	/// <summary>Jobs 11 to 14: assign IP address, ping, reset, reset by device type.</summary>
+	/// <summary>Assign IP address, ping, reset, reset by device type.</summary>
 	public class AssignTests : IClassFixture<SimFixture>
 	{
 		/// <summary>Each test moves devices: each starts with the stand-in as it was.</summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace DeviceInstaller.Tests
 {
-	/// <summary>Jobs 19 to 22: device list files, setup records, the setup record viewer, set names.</summary>
+	/// <summary>Device list files, setup records, the setup record viewer, set names.</summary>
 	public class FileTests : IClassFixture<SimFixture>
 	{
 		/// <summary>Answers the file dialog that the menu item opens with the path given.</summary>

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace DeviceInstaller.Tests
 {
-	/// <summary>Jobs 15 and 16: upgrade and recover firmware.</summary>
+	/// <summary>Upgrade and recover firmware.</summary>
 	public class FirmwareTests : IClassFixture<SimFixture>
 	{
 		public static string Image(string id, string version)

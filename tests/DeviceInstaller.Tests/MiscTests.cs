@@ -10,7 +10,7 @@ using Xunit;
 
 namespace DeviceInstaller.Tests
 {
-	/// <summary>Jobs 24 to 31: cancel, log file, about, supported devices, product information base, language, help, exit.</summary>
+	/// <summary>Cancel, log file, about, supported devices, product information base, language, help, exit.</summary>
 	public class MiscTests : IClassFixture<SimFixture>
 	{
 		private static string Home = Environment.GetFolderPath(Environment.SpecialFolder.Personal);

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace DeviceInstaller.Tests
 {
-	/// <summary>Jobs 8 to 10: name, group and comments; options; excluded devices.</summary>
+	/// <summary>Name, group and comments; options; excluded devices.</summary>
 	public class OptionsTests : IClassFixture<SimFixture>
 	{
 		private static string DataDirectory = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "GenData/DeviceInstaller4.2/");

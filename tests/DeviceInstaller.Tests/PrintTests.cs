@@ -7,7 +7,7 @@ using Xunit;
 
 namespace DeviceInstaller.Tests
 {
-	/// <summary>Job 23: print and print preview, to the PDF printer that stands in for a real one.</summary>
+	/// <summary>Print and print preview, to the PDF printer that stands in for a real one.</summary>
 	public class PrintTests : IClassFixture<SimFixture>
 	{
 		private static string PdfDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PDF");

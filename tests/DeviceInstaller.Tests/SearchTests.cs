@@ -7,7 +7,7 @@ using Xunit;
 
 namespace DeviceInstaller.Tests
 {
-	/// <summary>Jobs 2 to 7: search, device details, add device, refresh, tree and list commands, get and set configuration.</summary>
+	/// <summary>Search, device details, add device, refresh, tree and list commands, get and set configuration.</summary>
 	public class SearchTests : IClassFixture<SimFixture>
 	{
 		/// <summary>The device as the stand-in has it now.</summary>

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace DeviceInstaller.Tests
 {
-	/// <summary>Jobs 17 and 18: the Telnet Configuration and Web Configuration tabs.</summary>
+	/// <summary>The Telnet Configuration and Web Configuration tabs.</summary>
 	public class TelnetWebTests : IClassFixture<SimFixture>
 	{
 		private static T Tab<T>(App app, string ip, int index) where T : Control
