@@ -361,7 +361,7 @@ namespace DeviceInstaller
 						UpdateToolAndMenu(device, true, true);
 						UpdateDevice(device, false);
 
-						DeviceTreeNode dtn = ((DeviceExplorer)this.deviceTreeView).FindDeviceTreeNodeByHwAddress(((DeviceExplorer)this.deviceTreeView).DeviceTree.Nodes, device.HardwareAddress.ToString());
+						DeviceTreeNode dtn = this.deviceTreeView.FindDeviceTreeNodeByHwAddress(this.deviceTreeView.DeviceTree.Nodes, device.HardwareAddress.ToString());
 
 						if ((dtn != null) && dtn.IsSelected)
 						{
@@ -513,7 +513,7 @@ namespace DeviceInstaller
 					}
 				}
 								
-				if (((DeviceExplorer)this.deviceTreeView).DeviceTree.Nodes.Count == 0)
+				if (this.deviceTreeView.DeviceTree.Nodes.Count == 0)
 				{
 					this.expandAllToolStripMenuItem.Enabled = false;
 					this.collapseAllToolStripMenuItem.Enabled = false;
@@ -551,7 +551,7 @@ namespace DeviceInstaller
 				if (lvi.Selected == true)
 				{
 					Device device = (Device) lvi.Tag;
-					((DeviceExplorer) this.deviceTreeView).RemoveDeviceNode(device.HardwareAddress.ToString());
+					this.deviceTreeView.RemoveDeviceNode(device.HardwareAddress.ToString());
 					lvi.Remove();
 				}
 			}
@@ -586,7 +586,7 @@ namespace DeviceInstaller
 
 			if (device == null)
 			{
-				TreeNode selectedNode = ((DeviceExplorer)deviceTreeView).DeviceTree.SelectedNode;
+				TreeNode selectedNode = deviceTreeView.DeviceTree.SelectedNode;
 				if (selectedNode is DeviceTreeNode)
 				{
 					device = ((DeviceTreeNode)(selectedNode)).Device;
@@ -597,19 +597,9 @@ namespace DeviceInstaller
 			{
 				if ((device.OnlineStatus == OnlineStatus.Online) || (device.OnlineStatus == OnlineStatus.Unverified))
 				{
-					byte[] bAddr;
 					OnStatus(this, new StatusEventArgs(LtxResource.GetString("Task", "GetConfig"), 3, false, ProgressBarStyle.Continuous));
 					try
 					{
-						bAddr = device.IPAddress.GetAddressBytes();
-						if (bAddr[0] == 0)
-						{
-							System.Net.IPAddress addr2 = device.Address;
-						}
-						else
-						{
-							System.Net.IPAddress addr1 = device.IPAddress;
-						}
 						device.GetConfiguration();
 					}
 					catch (Exception exce)
@@ -626,7 +616,7 @@ namespace DeviceInstaller
 			FormAssign formAssign;
 			if (device == null)
 			{
-				TreeNode node = ((DeviceExplorer)deviceTreeView).DeviceTree.TopNode.FirstNode;
+				TreeNode node = deviceTreeView.DeviceTree.TopNode.FirstNode;
 				string selectedGroupName = "";
 				if (node != null)
 				{
@@ -735,7 +725,7 @@ namespace DeviceInstaller
 			ListViewItem lvi = FindItemByHardwareAddress(device.HardwareAddress);
 			DeviceTreeNode tn;
 
-			tn = ((DeviceExplorer)this.deviceTreeView).FindDeviceTreeNodeByHwAddress(((DeviceExplorer)this.deviceTreeView).DeviceTree.Nodes, device.HardwareAddress.ToString());
+			tn = this.deviceTreeView.FindDeviceTreeNodeByHwAddress(this.deviceTreeView.DeviceTree.Nodes, device.HardwareAddress.ToString());
 			if (tn != null)
 			{
 				if (assigning && tn.Device != null && tn.Device != device)
@@ -758,7 +748,7 @@ namespace DeviceInstaller
 					tn.Device = device;
 				}
 
-				((DeviceExplorer)this.deviceTreeView).SetDeviceNodeText(tn);
+				this.deviceTreeView.SetDeviceNodeText(tn);
 
 				if (tn.IsSelected)
 				{
@@ -805,7 +795,7 @@ namespace DeviceInstaller
 			if (lvi.ImageIndex != (int)device.OnlineStatus)
 				lvi.ImageIndex = (int)device.OnlineStatus;
 
-			DeviceTreeNode dtn = ((DeviceExplorer)this.deviceTreeView).FindDeviceTreeNode(((DeviceExplorer)this.deviceTreeView).DeviceTree.Nodes, device);
+			DeviceTreeNode dtn = this.deviceTreeView.FindDeviceTreeNode(this.deviceTreeView.DeviceTree.Nodes, device);
 			if (dtn != null)
 			{
 				if (device.OnlineStatus == OnlineStatus.Online)
@@ -834,7 +824,7 @@ namespace DeviceInstaller
 			str[2] = device.m_group;
 			str[3] = device.Address.ToString();
 			str[4] = device.HardwareAddress;
-			str[5] = (string)LtxResource.GetString("OnlineStatus", device.OnlineStatus.ToString());
+			str[5] = LtxResource.GetString("OnlineStatus", device.OnlineStatus.ToString());
 
 			for (int i = 0; i < 6; i++)
 			{

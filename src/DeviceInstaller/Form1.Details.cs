@@ -27,7 +27,7 @@ namespace DeviceInstaller
             switch (e.KeyData)
             {
                 case Keys.F2:
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start("http://www.vendor.example/support");
+                    System.Diagnostics.Process.Start("http://www.vendor.example/support");
                     break;
                 case Keys.F3:
                     Abort_Click(sender, e);
@@ -167,14 +167,6 @@ namespace DeviceInstaller
 
                         deviceListView.Items.Clear();
                         byte[] b = device.IPAddress.GetAddressBytes();
-                        if (b[0] == 0)
-                        {
-                            string subnet = device.Address.ToString();
-                        }
-                        else
-                        {
-                            string subnet = device.IPAddress.ToString();
-                        }
                         if (device.OnlineStatus == OnlineStatus.Found || device.OnlineStatus == OnlineStatus.Cached)
                         {
                             DisableUserInterface();
@@ -286,10 +278,9 @@ namespace DeviceInstaller
                                 listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "SupDynamicIP"), LtxResource.GetString("Details", dynx)));
                                 if (device.DynamicIP)
                                 {
-                                    Lormerio.Platforms.Gordian.Device pdevice = (Lormerio.Platforms.Gordian.Device)device;
-                                    listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "Dhcp"), LtxResource.GetString("Bool", pdevice.DHCP.ToString())));
-                                    listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "Bootp"), LtxResource.GetString("Bool", pdevice.BOOTP.ToString())));
-                                    listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "Rarp"), LtxResource.GetString("Bool", pdevice.RARP.ToString())));
+                                    listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "Dhcp"), LtxResource.GetString("Bool", gdevice.DHCP.ToString())));
+                                    listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "Bootp"), LtxResource.GetString("Bool", gdevice.BOOTP.ToString())));
+                                    listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "Rarp"), LtxResource.GetString("Bool", gdevice.RARP.ToString())));
                                     listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "AutoIP"), LtxResource.GetString("Bool", "False")));
                                     listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "SubnetMask"), ValueOrUnknown(device.Subnet.ToString())));
                                     listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "Gateway"), device.Gateway.ToString()));
@@ -343,8 +334,8 @@ namespace DeviceInstaller
                                         {
                                             if (device.m_SCRValid == false)
                                             {
-                                                listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "SupConfigPins"), LtxResource.GetString("Bool", (((Device)cdevice).m_configPinsAvailable).ToString())));
-                                                listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "SupEmailTriggers"), LtxResource.GetString("Bool", (((Device)cdevice).m_emailTriggerAvailable).ToString())));
+                                                listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "SupConfigPins"), LtxResource.GetString("Bool", cdevice.m_configPinsAvailable.ToString())));
+                                                listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "SupEmailTriggers"), LtxResource.GetString("Bool", cdevice.m_emailTriggerAvailable.ToString())));
                                             }
                                         }
                                     }
@@ -371,14 +362,14 @@ namespace DeviceInstaller
                                 listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "WebPort"), device.WebPort.ToString()));
                             }
 
-                            string baud = ((BaudRate)115200).ToString();
+                            string baud = BaudRate._115200.ToString();
                             if (device.m_920BaudAvailable)
                             {
-                                baud = ((BaudRate)921600).ToString();
+                                baud = BaudRate._921600.ToString();
                             }
                             else if (device.m_230BaudAvailable)
                             {
-                                baud = ((BaudRate)230400).ToString();
+                                baud = BaudRate._230400.ToString();
                             }
                             baud = baud.TrimStart('_');
                             listViewDetails.Items.Add(CreateListViewItem(LtxResource.GetString("Details", "MaxBaudRate"), baud));

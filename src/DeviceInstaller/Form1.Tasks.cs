@@ -127,7 +127,7 @@ namespace DeviceInstaller
                         {
                             item.Remove();
                         }
-                        MessageBox.Show((IWin32Window)Mediator.GetForm("FormMain"), LtxResource.GetString("Message", "NoDevicesFound"), LtxResource.GetString("Caption", "NoDevicesFound"));
+                        MessageBox.Show(Mediator.GetForm("FormMain"), LtxResource.GetString("Message", "NoDevicesFound"), LtxResource.GetString("Caption", "NoDevicesFound"));
                     }
                     if (task.AddNew == true)
                     {

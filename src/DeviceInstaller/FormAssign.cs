@@ -1381,7 +1381,7 @@ namespace DeviceInstaller
 		/// <param name="e">The event parameters passed in.</param>
 		private void textBoxSubnet_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			IPAddress snetMask = ValidateIP( sender as TextBox, false );
+			ValidateIP( sender as TextBox, false );
 		}
 
 
@@ -1393,7 +1393,7 @@ namespace DeviceInstaller
 		/// <param name="e">The event parameters passed in.</param>
 		private void textBoxGateway_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			IPAddress gw = ValidateIP( sender as TextBox, false );
+			ValidateIP( sender as TextBox, false );
 		}
 
 
@@ -1504,8 +1504,7 @@ namespace DeviceInstaller
 							nLowByte |= 0x04;
 						// Note that bit 3 is RARP isn't valid anymore,
 						// since the device does not respond to RARP requests.
-						long wTemp = ( ( (long) nLowByte ) << 16 );
-						ipDevice = new IPAddress( wTemp );
+						ipDevice = new IPAddress( ( (long) nLowByte ) << 16 );
 					}
 
 					Util.m_taskDevice = m_device; // Hack to tell the ping class to ignore dhcp packets

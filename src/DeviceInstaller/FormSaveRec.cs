@@ -42,7 +42,7 @@ namespace DeviceInstaller
 					Stream record = device.GetConfigurationRecord(0xE0 + n);
 					if (record.Length == 0)
 						break;
-					byte[] buf = new byte[n == 0 ? 120 : 126];
+					byte[] buf = new byte[n == 0 ? Lormerio.Platforms.Device.RecordLength : 126];
 					record.Read(buf, 0, buf.Length);
 					writer.Write((byte)n);
 					writer.Write(buf);

@@ -26,8 +26,7 @@ namespace DeviceInstaller
 		private void DisplayData(string fileName)
 		{
 			txtDisplay.Text = "File: " + fileName + "\r\n";
-			string path = fileName;
-			FileStream fileStream = new FileStream(path, FileMode.Open);
+			FileStream fileStream = new FileStream(fileName, FileMode.Open);
 			if (fileStream == null)
 			{
 				throw new System.Exception(Lormerio.Common.LtxResource.GetString("Exception",
@@ -54,7 +53,7 @@ namespace DeviceInstaller
 				while (true)
 				{
 					recordNumber = br.ReadByte();
-					int len = recordNumber == 0 ? 120 : 126;
+					int len = recordNumber == 0 ? Lormerio.Platforms.Device.RecordLength : 126;
 					byte[] buf = new byte[len];
 					int nRead = br.Read(buf, 0, buf.Length);
 					if (nRead != buf.Length)

@@ -24,8 +24,7 @@ namespace DeviceInstaller
 
 			int compareResult;
 
-			int sc = m_intSortColumn;
-			if (sc == 3)
+			if (m_intSortColumn == 3)
 			{
 				Device deviceX = (Device)(lvix).Tag;
 				Device deviceY = (Device)(lviy).Tag;
@@ -59,8 +58,8 @@ namespace DeviceInstaller
 				// compare
 				compareResult = m_objCompare.Compare
 					(
-						(object)((lvix).SubItems[m_intSortColumn].Text),
-						(object)((lviy).SubItems[m_intSortColumn].Text)
+						lvix.SubItems[m_intSortColumn].Text,
+						lviy.SubItems[m_intSortColumn].Text
 						);
 			}
 

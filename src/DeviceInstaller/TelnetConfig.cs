@@ -296,8 +296,7 @@ namespace DeviceInstaller
                 this.telnetSession.ReceiveTimeout = 10000;
                 this.telnetSession.Connect(this.tstIpAddress.Text, this.tstPort.Text);
 
-                Segment seg = this.telnetSession.Receive();
-                string str = seg.ToString();
+                string str = this.telnetSession.Receive().ToString();
 
                 this.txtDisplay.Clear();
                 this.prevData = "";
@@ -338,8 +337,7 @@ namespace DeviceInstaller
       {
         if (telnetSession.Connected==true)
         {
-          string str = e.Segment.ToString();
-          DisplayData(str);
+          DisplayData(e.Segment.ToString());
           telnetSession.BeginReceive(buffer);
         }
       }
@@ -592,7 +590,7 @@ namespace DeviceInstaller
                 if (!(s[i] >= '0' && s[i] <= '9'))
                     break;
 
-                repetitions = repetitions * 10 + (int) (s[i] - '0');
+                repetitions = repetitions * 10 + (s[i] - '0');
             }
 
             if ( i >= s.Length )
@@ -735,8 +733,7 @@ namespace DeviceInstaller
     {
       if ( this.telnetSession.Connected )
       {
-        string s = e.KeyChar.ToString();
-        this.telnetSession.Send( s );
+        this.telnetSession.Send( e.KeyChar.ToString() );
       }
       e.Handled = true;              // do not handle this key twice
     }

@@ -67,8 +67,7 @@ namespace DeviceInstaller
         {
             m_processIndexChanged = false;
             InitializeComponent();
-            String[] otherButtons = null;
-            otherButtons = new String[1];
+            String[] otherButtons = new String[1];
             tsbLormerio.Visible = false;
             otherButtons[0] = tsbLormerio.Name;
             webBrowser1.StatusTextChanged +=new EventHandler(webBrowser1_StatusTextChanged);

@@ -98,7 +98,7 @@ namespace Lormerio.Platforms
 		/// <summary>The subnet's broadcast address, so that broadcasts leave through this adapter only.</summary>
 		public IPAddress Broadcast
 		{
-			get { return new IPAddress((uint)(Util.IPToUInt32(m_address) | ~Util.IPToUInt32(m_subnet))); }
+			get { return new IPAddress(Util.IPToUInt32(m_address) | ~Util.IPToUInt32(m_subnet)); }
 		}
 
 		public override string ToString()
