@@ -11,8 +11,6 @@ using Lormerio.Common;
 using Lormerio.Platforms;
 using Lormerio.Windows.Forms;
 using Microsoft.Win32;
-using DeviceListView = DeviceInstaller.DiListView;
-using DeviceTreeView = Lormerio.Windows.Forms.DeviceExplorer;
 namespace DeviceInstaller
 {
 	public partial class Form1 : Form
@@ -66,10 +64,10 @@ namespace DeviceInstaller
 		private System.Windows.Forms.Panel panel1;
 		private System.Windows.Forms.ColumnHeader columnHeader2;
 		private System.Windows.Forms.ColumnHeader columnHeader3;
-		private DeviceListView listViewDetails;
+		private DiListView listViewDetails;
 		private bool m_cancelAllPings = false;
-		private DeviceTreeView deviceTreeView;
-		private DeviceListView deviceListView;
+		private DeviceExplorer deviceTreeView;
+		private DiListView deviceListView;
 		private Device currentlySelectedDevice;
 		private System.Windows.Forms.PrintPreviewDialog printPreviewDeviceList;
 		private PrintDocument printDocTelnet;
