@@ -879,6 +879,7 @@ namespace DeviceInstaller
 					m_busy = false;
 					ToolTip tt = new ToolTip();
 					tt.Show("", toolStrip1, 0);
+					tt.Dispose();
 
 					if (savedToolTips != null)
 					{

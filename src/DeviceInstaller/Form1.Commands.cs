@@ -440,9 +440,13 @@ namespace DeviceInstaller
 				if (y > (e.PageBounds.Bottom - 70))
 				{
 					e.HasMorePages = true;
+					boldFont.Dispose();
+					regularFont.Dispose();
 					return;
 				}
 		    }
+			boldFont.Dispose();
+			regularFont.Dispose();
 			listViewItemNumber = 0;
 		}
 
@@ -460,6 +464,7 @@ namespace DeviceInstaller
 	        {
 		        Pen pen1 = new Pen(Color.Black);
 		        e.Graphics.DrawRectangle(pen1, printArea);
+		        pen1.Dispose();
 
 				PrintListView(deviceListView, e);
 	        }

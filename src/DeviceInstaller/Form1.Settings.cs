@@ -153,6 +153,7 @@ namespace DeviceInstaller
 
                                 PrintPreviewDialog pDialog = new PrintPreviewDialog();
                                 Rectangle pdNewRect = pDialog.Bounds;
+                                pDialog.Dispose();
                                 Rectangle pdDLRect = printPreviewDeviceList.Bounds;
                                 Rectangle pdTelRect = printPreviewTelnet.Bounds;
                                 Rectangle pdDetRect = printPreviewDetails.Bounds;
@@ -776,9 +777,11 @@ namespace DeviceInstaller
                 {
                     // more on next line
                     e.HasMorePages = true;
+                    printFont.Dispose();
                     return;
                 }
             }
+            printFont.Dispose();
             this.telnetLineNumber = 0; // next time start from the start
         }
 
@@ -808,6 +811,7 @@ namespace DeviceInstaller
             {
                 Pen blackPen = new Pen(Color.Black);
                 e.Graphics.DrawRectangle(blackPen, rect);
+                blackPen.Dispose();
                 PrintListView(this.listViewDetails, e);
             }
             catch (Exception x)

@@ -242,7 +242,7 @@ namespace DeviceInstaller
                         {
                             ipaddress = Util.IPToUInt32(task.IPAddress);
                         }
-                        if (task.IPAddress == null || ipaddress == 0 || ((ipaddress & 0x70000) > 0 && (ipaddress & 0xFFF8FFFF) == 0) || (ipaddress & 169 ) == 169)
+                        if (task.IPAddress == null || ipaddress == 0 || ((ipaddress & 0x70000) > 0 && (ipaddress & 0xFFF8FFFF) == 0) || (ipaddress & 0xFF) == 169)
                         {
                             int interval = 5;
                             TaskSearch SearchTask;
@@ -293,7 +293,7 @@ namespace DeviceInstaller
                     {
                         XToolResource.WriteToLogFile("TaskPing: Complete", false);
                         TaskPing task = (TaskPing)e.Task;
-                        if (type == typeof(TaskAssignGordian))
+                        if (task.Device is Lormerio.Platforms.Gordian.Device)
                         {
                             if (task.Device != null && task.Device.Finder != null)
                             {
@@ -415,9 +415,10 @@ namespace DeviceInstaller
                                 recover.RecoveryCancel += new RecoveryCancelEventHandler(taskRecover_RecoveryCancel);
                                 m_worker.AddTask(recover);
                             }
-                            catch 
+                            catch (Exception ex)
                             {
                                 EnableUserInterface();
+                                MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), ex.Message), LtxResource.GetString("Caption", "Error"));
                             }
                         }
                     }
@@ -427,8 +428,9 @@ namespace DeviceInstaller
                     MessageBox.Show(this, LtxResource.GetString("Message", "NoFirmwareTypeList" ) );
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(this, string.Format(LtxResource.GetString("Message", "Error"), ex.Message), LtxResource.GetString("Caption", "Error"));
             }
         }
 
@@ -460,7 +462,7 @@ namespace DeviceInstaller
 
             bool modifyFlag = false;
             System.Collections.IEnumerator myEnumerator = deviceListView.Items.GetEnumerator();
-            while (myEnumerator.MoveNext() && modifyFlag == false)
+            while (myEnumerator.MoveNext())
             {
                 ListViewItem item = (ListViewItem)myEnumerator.Current;
                 Device device = (Device)item.Tag;

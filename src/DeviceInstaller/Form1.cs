@@ -240,7 +240,10 @@ namespace DeviceInstaller
 						UpdateProducts();
 					}
 				}
-				catch{}
+				catch (Exception ex)
+				{
+					MessageBox.Show(string.Format(LtxResource.GetString("Message", "Error"), ex.Message), LtxResource.GetString("Caption", "Error"));
+				}
 				
 				XToolResource.UnicastWaitTime = UnicastWaitTime;
 				XToolResource.BroadcastWaitTime = BroadcastWaitTime;
@@ -530,6 +533,13 @@ namespace DeviceInstaller
 		#region Dispose
 		protected override void Dispose( bool disposing )
 		{
+			if (disposing)
+			{
+				if (components != null)
+					components.Dispose();
+				if (m_pingThreadMutex != null)
+					m_pingThreadMutex.Close();
+			}
 			base.Dispose( disposing );
 		}
 		#endregion

@@ -912,6 +912,7 @@ namespace DeviceInstaller
 					}
 
 					m_bGordian = false;
+					m_bXPortAR = false;
 					m_finder = new DeviceFinder( true );
 					if (m_finder == null || m_finder.InterfaceList.Length == 0)
 					{
@@ -939,6 +940,7 @@ namespace DeviceInstaller
                         }
                         catch
                         {
+                            m_device = null;
                         }
                     }
                     finally

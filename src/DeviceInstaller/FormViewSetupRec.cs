@@ -39,7 +39,17 @@ namespace DeviceInstaller
 				throw new System.Exception(Lormerio.Common.LtxResource.GetString("Exception",
 					"InvalidSetupRecFile"));
 			}
-			string id = br.ReadString();
+			string id;
+			try
+			{
+				id = br.ReadString();
+			}
+			catch
+			{
+				br.Close();
+				fileStream.Close();
+				throw;
+			}
 			if (id != "RECF")
 			{
 				br.Close();

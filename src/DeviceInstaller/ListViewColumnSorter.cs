@@ -139,6 +139,16 @@ namespace DeviceInstaller
 			base.OnQueryPageSettings(e);
 		}
 
+		protected override void OnEndPrint(PrintEventArgs e)
+		{
+			if (m_reset)
+			{
+				System.Threading.Thread.CurrentThread.Priority = m_priority;
+				m_reset = false;
+			}
+			base.OnEndPrint(e);
+		}
+
 		bool m_reset;
 		bool m_wait = true;
 		System.Threading.ThreadPriority m_priority;

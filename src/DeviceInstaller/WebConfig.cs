@@ -484,7 +484,10 @@ namespace DeviceInstaller
                     webBrowser1.Url = (tscbAddress.Items[tscbAddress.SelectedIndex] as ConfigUri).url;
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, String.Format(Lormerio.Common.LtxResource.GetString("Message", "Error"), ex.Message), Lormerio.Common.LtxResource.GetString("Caption", "Error"));
+            }
             this.Cursor = csave;
         }
 

@@ -101,6 +101,7 @@ namespace XTool
 			openFileDialogDocList.InitialDirectory = initialDirectory;
 
 			txtLogFileViewer.Enabled = false;
+			btnLogFileViewer.Enabled = false;
 			chkLogSearch.Enabled = false;
 			txtLogFile.Enabled = false;
 			btnLogFile.Enabled = false;

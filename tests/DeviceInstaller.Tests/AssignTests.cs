@@ -17,7 +17,8 @@ namespace DeviceInstaller.Tests
 
 		private static FormAssign OpenWizard(App app, string ip)
 		{
-			app.UI(() => SearchTests.Item(app, ip).Selected = true);
+			if (ip != null)
+				app.UI(() => SearchTests.Item(app, ip).Selected = true);
 			app.Key(Keys.F7);
 			return app.Dialog<FormAssign>();
 		}
@@ -43,7 +44,13 @@ namespace DeviceInstaller.Tests
 		{
 			using (App app = SearchTests.Started())
 			{
-				FormAssign wizard = OpenWizard(app, "10.77.0.12");
+				FormAssign wizard = OpenWizard(app, null);
+				TextBox hardware = OptionsTests.Field<TextBox>(wizard, "textBoxHardwareAddress");
+				app.UI(() => hardware.Text = "00-20-4A-40-00-01");
+				Press(app, wizard, "buttonNext");
+				Press(app, wizard, "buttonBack");
+				app.UI(() => hardware.Text = "00-20-4A-20-00-01");
+				Press(app, wizard, "buttonNext");
 				app.UI(() => wizard.radioButtonManual.Checked = true);
 				Press(app, wizard, "buttonNext");
 				foreach (string bad in new string[] { "10.77.0.255", "10.77.x.5" })
@@ -63,7 +70,7 @@ namespace DeviceInstaller.Tests
 				app.UI(() => wizard.textBoxIPAddress.Text = "10.77.0.40");
 				Press(app, wizard, "buttonNext");
 				app.UIWait(() => OptionsTests.Field<Panel>(wizard, "panelTasks").Visible, 10, "the task page");
-				Press(app, wizard, "buttonAssign");
+				Press(app, wizard, "buttonAssign", false);
 				Finish(app, wizard);
 				app.UIWait(() => SearchTests.Item(app, "10.77.0.40") != null, 60, "the device at its new address: " + app.UI(() => app.Get<ToolStripStatusLabel>("tsStatusText").Text));
 				Assert.Equal("00-20-4A-20-00-01", SearchTests.Find("10.77.0.40").HardwareAddress);

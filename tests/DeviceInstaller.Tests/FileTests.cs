@@ -70,6 +70,10 @@ namespace DeviceInstaller.Tests
 				File.WriteAllText(path, "This text file is no setup record file. " + new string('-', 200));
 				ChooseFile(app, app.Get<OpenFileDialog>("openFileDialogViewSetupRec"), "setupRecordFileToolStripMenuItem", path);
 				Assert.Contains(App.Lang("Error", "NotSetupRecFile"), app.MessageBox());
+				File.WriteAllText(path, "");
+				ChooseFile(app, app.Get<OpenFileDialog>("openFileDialogViewSetupRec"), "setupRecordFileToolStripMenuItem", path);
+				Assert.StartsWith(string.Format(App.Lang("Message", "Error"), ""), app.MessageBox());
+				File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
 			}
 			File.Delete(path);
 		}

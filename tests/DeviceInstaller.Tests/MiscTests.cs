@@ -141,9 +141,14 @@ namespace DeviceInstaller.Tests
 			{
 				using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\DeviceInstaller4.2"))
 					key.DeleteValue("View", false);
+				TelnetConfig telnet = TelnetWebTests.Tab<TelnetConfig>(app, "10.77.0.13", 2);
+				app.UI(() => OptionsTests.Field<ToolStripButton>(telnet, "tsbConnect").PerformClick());
+				app.UIWait(() => telnet.TelnetSession.Connected, 20, "the telnet session");
+				app.UI(() => app.Get<DeviceExplorer>("deviceTreeView").DeviceTree.SelectedNode = app.Get<DeviceExplorer>("deviceTreeView").DeviceTree.Nodes[0]);
 				app.UI(() => ((Device)SearchTests.Item(app, "10.77.0.10").Tag).Gateway = System.Net.IPAddress.Parse("10.77.0.9"));
 				app.Click("exitToolStripMenuItem");
 				Assert.Equal(App.Lang("Message", "UncommittedItems"), app.MessageBox(DialogResult.Cancel));
+				Assert.False(app.UI(() => telnet.TelnetSession.Connected));
 				Assert.True(app.UI(() => app.Form.Visible));
 				using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\DeviceInstaller4.2"))
 					Assert.Equal("Details", key.GetValue("View"));

@@ -62,6 +62,7 @@ namespace DeviceInstaller.Tests
 		{
 			app.Click("optionsToolStripMenuItem");
 			XTool.FormOptions options = app.Dialog<XTool.FormOptions>();
+			Assert.Equal(app.UI(() => Field<TextBox>(options, "txtLogFileViewer").Enabled), app.UI(() => Field<Button>(options, "btnLogFileViewer").Enabled));
 			app.UI(() =>
 			{
 				foreach (ListViewItem item in Field<ListView>(options, "listViewNetwork").Items)

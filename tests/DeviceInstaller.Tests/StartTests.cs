@@ -35,6 +35,20 @@ namespace DeviceInstaller.Tests
 				Assert.Equal(700, app.UI(() => app.Form.Width));
 				app.Click("detailsToolStripMenuItem");
 				app.Click("iPAddressToolStripMenuItem");
+				string pibx = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "GenData/PIBX/Generic.pibx");
+				File.WriteAllText(pibx, "<Products");
+				App broken = null;
+				System.Threading.Tasks.Task start = System.Threading.Tasks.Task.Run(() => broken = new App());
+				try
+				{
+					Assert.StartsWith(string.Format(App.Lang("Message", "Error"), ""), app.MessageBox());
+				}
+				finally
+				{
+					start.Wait();
+					File.Delete(pibx);
+					broken.Dispose();
+				}
 			}
 		}
 	}

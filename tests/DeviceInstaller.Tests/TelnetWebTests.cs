@@ -8,7 +8,7 @@ namespace DeviceInstaller.Tests
 	/// <summary>The Telnet Configuration and Web Configuration tabs.</summary>
 	public class TelnetWebTests : IClassFixture<SimFixture>
 	{
-		private static T Tab<T>(App app, string ip, int index) where T : Control
+		public static T Tab<T>(App app, string ip, int index) where T : Control
 		{
 			SearchTests.Details(app, ip);
 			app.UI(() => app.Get<TabControl>("tabControl1").SelectedIndex = index);
@@ -47,6 +47,8 @@ namespace DeviceInstaller.Tests
 				app.UIWait(() => telnet.txtDisplay.Text.Contains("Your choice ? 7"), 20, "the echo after the menu: " + app.UI(() => telnet.txtDisplay.Text));
 				app.UI(() => connect.PerformClick());
 				app.UIWait(() => connect.Text == App.Lang("Button", "Connect") && telnet.txtDisplay.Text.Contains(App.Lang("Text", "UserDisconnected")), 20, "the session closed");
+				app.UI(() => { telnet.txtDisplay.Text = new string('x', 32000); telnet.txtDisplay.SelectionStart = 10; typeof(TelnetConfig).GetMethod("DisplayData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(telnet, new object[] { new string('y', 1000) }); });
+				Assert.StartsWith(new string('y', 1000) + "x", app.UI(() => telnet.txtDisplay.Text));
 				NotOnline(app, "10.77.0.10", 2, "TelnetNotOnline");
 			}
 		}
@@ -63,6 +65,8 @@ namespace DeviceInstaller.Tests
 				Assert.Equal("http://10.77.0.11/setup", app.UI(() => address.Text));
 				app.UI(() => OptionsTests.Field<ToolStripButton>(web, "tsbHome").PerformClick());
 				Assert.Equal("http://10.77.0.11:80", app.UI(() => address.Text));
+				app.Form.BeginInvoke(new System.Action(() => { address.Text = "http://10.77.0.11:port"; OptionsTests.Field<ToolStripButton>(web, "tsbGo").PerformClick(); }));
+				Assert.StartsWith(string.Format(App.Lang("Message", "Error"), ""), app.MessageBox());
 				foreach (long progress in new long[] { -1, 150 })
 					app.UI(() => typeof(WebConfig).GetMethod("webBrowser1_ProgressChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(web, new object[] { null, new WebBrowserProgressChangedEventArgs(progress, 100) }));
 				NotOnline(app, "10.77.0.12", 1, "WebNotOnline");
