@@ -435,7 +435,6 @@ namespace DeviceInstaller
         {
             int newLen = s.Length;
             int charsAfterCursor = this.txtDisplay.Text.Length - this.txtDisplay.SelectionStart;
-            int newSelectionStart;
 
             string keptText;
 
@@ -451,7 +450,7 @@ namespace DeviceInstaller
                 keptText = this.txtDisplay.Text.Substring(keepFrom);
             }
 
-            newSelectionStart = Math.Max(0, keptText.Length - charsAfterCursor);
+            int newSelectionStart = Math.Max(0, keptText.Length - charsAfterCursor);
             this.txtDisplay.Text = keptText;
             this.txtDisplay.SelectionStart = newSelectionStart;
         }
